@@ -33,7 +33,7 @@ public class Grenades : SceneObject
     {
         AudioManager.PlaySound(AudioManager.boomFilePath, 0.1f);
         //全屏抖动
-        BattleScene.Instance.ShakeScreen(0, 0.07f, 0.87f, 5);
+        BattleScene.Instance.ShakeScreen(0, 0.07f, 0.87f, 5, true);
         //加害
         Character[] characters= BattleScene.Instance.GetEnemies();
         foreach (Character enemie in characters)

@@ -304,7 +304,7 @@ public class Zombie : Character
         {
             return null;
         }
-        Hero hero = BattleScene.Instance.hero;
+        Character hero = BattleScene.Instance.hero;
         if (hero != null && !hero.Dying &&  hero.gameObject.activeSelf)
         {
             return hero;

@@ -1,0 +1,6 @@
+/// <summary>
+/// The purchase record a billing callback hands on.
+/// </summary>
+public class BuyData
+{
+}

@@ -1,0 +1,139 @@
+using System.Collections.Generic;
+using DataDict;
+using UnityEngine;
+
+/// <summary>
+/// 游戏的全部数据表。每张表第一次用到时从 Resources 的 Data/&lt;表名&gt; 读取 CSV。
+/// </summary>
+public static class DataManager
+{
+    private static DataTable<LevelData> _levels;
+    private static DataTable<HeroData> _heroes;
+    private static DataTable<WeaponData> _weapons;
+    private static DataTable<ZombieData> _zombies;
+    private static DataTable<ZombieSkillData> _zombieSkills;
+    private static DataTable<StreetData> _streetDatas;
+    private static DataTable<LevelSpawnerData> _levelSpawners;
+    private static DataTable<LevelRewardData> _levelRewards;
+    private static DataTable<GiftData> _giftDatas;
+    private static DataTable<ItemData> _itemDatas;
+    private static DataTable<MechData> _mechs;
+    private static DataTable<SlotData> _slotDatas;
+    private static DataTable<EndSlotData> _endSlotDatas;
+    private static DataTable<TaskData> _taskData;
+    private static DataTable<HeroUpgradeData> _heroUpgrades;
+    private static DataTable<WeaponUpgradeData> _weaponUpgrades;
+    private static DataTable<AttackDefenceData> _attackDefence;
+
+    public static DataTable<LevelData> Levels
+    {
+        get { return Load(ref _levels, "Levels"); }
+    }
+
+    public static DataTable<HeroData> Heroes
+    {
+        get { return Load(ref _heroes, "Heroes"); }
+    }
+
+    public static DataTable<WeaponData> Weapons
+    {
+        get { return Load(ref _weapons, "Weapons"); }
+    }
+
+    public static DataTable<ZombieData> Zombies
+    {
+        get { return Load(ref _zombies, "Zombies"); }
+    }
+
+    public static DataTable<ZombieSkillData> ZombieSkills
+    {
+        get { return Load(ref _zombieSkills, "ZombieSkills"); }
+    }
+
+    public static DataTable<StreetData> StreetDatas
+    {
+        get { return Load(ref _streetDatas, "Streets"); }
+    }
+
+    public static DataTable<LevelRewardData> LevelRewads
+    {
+        get { return Load(ref _levelRewards, "LevelRewards"); }
+    }
+
+    public static DataTable<GiftData> GiftDatas
+    {
+        get { return Load(ref _giftDatas, "Gifts"); }
+    }
+
+    public static DataTable<ItemData> ItemDatas
+    {
+        get { return Load(ref _itemDatas, "Items"); }
+    }
+
+    public static DataTable<MechData> Mechs
+    {
+        get { return Load(ref _mechs, "Mechs"); }
+    }
+
+    public static DataTable<SlotData> SlotDatas
+    {
+        get { return Load(ref _slotDatas, "Slots"); }
+    }
+
+    public static DataTable<EndSlotData> EndSlotDatas
+    {
+        get { return Load(ref _endSlotDatas, "EndSlots"); }
+    }
+
+    public static DataTable<TaskData> TaskData
+    {
+        get { return Load(ref _taskData, "Tasks"); }
+    }
+
+    public static DataTable<HeroUpgradeData> HeroUpgrades
+    {
+        get { return Load(ref _heroUpgrades, "HeroUpgrades"); }
+    }
+
+    public static DataTable<WeaponUpgradeData> WeaponUpgrades
+    {
+        get { return Load(ref _weaponUpgrades, "WeaponUpgrades"); }
+    }
+
+    /// <summary>
+    /// 一关的刷怪点，按表中顺序。
+    /// </summary>
+    public static DataTable<LevelSpawnerData> GetLevelSpawners(int levelId)
+    {
+        List<LevelSpawnerData> list = new List<LevelSpawnerData>();
+        foreach (LevelSpawnerData data in Load(ref _levelSpawners, "LevelSpawners").Objects)
+        {
+            if (data.LevelId == levelId)
+                list.Add(data);
+        }
+        return new DataTable<LevelSpawnerData>(list);
+    }
+
+    /// <summary>
+    /// 攻击类型对防御类型的伤害系数，表中没有时为 1。
+    /// </summary>
+    public static float GetAttackDefenceFactor(int attackType, int defenceType)
+    {
+        foreach (AttackDefenceData data in Load(ref _attackDefence, "AttackDefence").Objects)
+        {
+            if (data.AttackType == attackType && data.DefenceType == defenceType)
+                return data.Factor;
+        }
+        return 1f;
+    }
+
+    private static DataTable<T> Load<T>(ref DataTable<T> table, string tableName) where T : class, new()
+    {
+        if (table == null)
+        {
+            TextAsset asset = Resources.Load("Data/" + tableName) as TextAsset;
+            table = DataTable<T>.Parse(asset.text);
+        }
+        return table;
+    }
+}

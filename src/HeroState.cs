@@ -1,0 +1,10 @@
+/// <summary>
+/// 英雄的状态。
+/// </summary>
+public enum HeroState
+{
+    Other,           // 正常
+    Appearing,       // 出场
+    Rolling,         // 翻滚或冲刺
+    KnockBacking,    // 被击退
+}

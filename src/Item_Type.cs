@@ -1,0 +1,13 @@
+/// <summary>
+/// 可以获得的物品（Util.GetItem）。
+/// </summary>
+public enum Item_Type
+{
+    Gold,
+    Gem,
+    Weapon,
+    Character,            // 英雄或机甲
+    WeaponFragment,
+    CharacterFragment,
+    MechFragment,
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// 武器种类（WeaponData.WeaponType）。
+/// </summary>
+public enum WeaponType
+{
+    Gun = 1,      // 枪械
+    Knife = 2,    // 太刀
+}

@@ -1,0 +1,11 @@
+/// <summary>
+/// 僵尸技能表（ZombieSkills.csv）的一行。
+/// </summary>
+public class ZombieSkillData
+{
+    public int Id;
+    public string PrefabPath;
+    // 组合技能 id 和触发几率（百分比），逗号分隔，一一对应
+    public string ComboSkillId;
+    public string ComboProbability;
+}

@@ -1,0 +1,49 @@
+// Test harness: one fresh game start per test, driven through the example's session the way the
+// start command drives it; the engine stand-in is global, so tests run one at a time.
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public class Harness
+{
+    public StringWriter log = new StringWriter();
+    public Session session;
+
+    public Harness()
+    {
+        session = new Session(log);
+    }
+
+    public BattleWorld Battle(int levelId, params string[] script)
+    {
+        BattleWorld w = session.StartBattle(levelId);
+        session.Play(script);
+        return w;
+    }
+
+    public void Play(params string[] script)
+    {
+        session.Play(script);
+    }
+
+    public string Log
+    {
+        get { return log.ToString(); }
+    }
+
+    /// <summary>
+    /// A run is only good when no script threw on the way.
+    /// </summary>
+    public void AssertNoErrors()
+    {
+        Assert.DoesNotContain(EngineHost.Log, l => l.StartsWith("[error]"));
+    }
+
+    public static T[] Enemies<T>() where T : Character
+    {
+        return BattleScene.Instance.GetEnemies().OfType<T>().Where(c => !c.Dying).ToArray();
+    }
+}
