@@ -240,9 +240,7 @@ public class TaskControler
 					}
 				}
 			}
-			int heroId2 = heroData.Id;
-			// This branch sets selCharacterId from the hero Id instead of its DisplayIndex.
-			PanelHeroControler.selCharacterId = heroId2 - 1;
+			PanelHeroControler.selCharacterId = heroData.DisplayIndex - 1;
 			GameUIControler.m_pIns.m_ShopUIControler.InvokeOpenToHero();
 		}
 	}

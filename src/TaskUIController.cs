@@ -87,8 +87,7 @@ public class TaskUIController : MonoBehaviour
 			{
 				this.button.SetChildActive("SubmitButton");
 				this.taskButton.Show();
-				// Emptiness is tested on TaskBefore, yet TaskAfter is the text shown.
-				if (string.IsNullOrEmpty(this._taskData.TaskBefore))
+				if (string.IsNullOrEmpty(this._taskData.TaskAfter))
 				{
 					this.girlSay.gameObject.SetActive(false);
 				}
