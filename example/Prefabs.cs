@@ -75,9 +75,9 @@ public static class Prefabs
         _done.Clear();
     }
 
-    private static GameObject Asset(string name)
+    private static GameObject Asset(string path)
     {
-        return EngineHost.NewPrefab(name);
+        return EngineHost.NewPrefab(path.Substring(path.LastIndexOf('/') + 1));
     }
 
     private static Animator Anim(GameObject go)
@@ -118,7 +118,6 @@ public static class Prefabs
         }
         Animator a = Anim(go);
         a.AddEvent("dying", true, 0.8f, "OnDead");
-        a.AddEvent("shootTrigger", true, 0.05f, "OnAttack");
         a.AddEvent("outMech", true, 0.5f, "OnFinishOutMech");
         for (int style = 1; style <= 6; style++)
         {

@@ -11,7 +11,9 @@ public class LootFragmentUI : MonoBehaviour
 
     public void Show(int heroFragmentId, int heroCount, int weaponFragmentId, int weaponCount, int mechFragmentId, int mechCount)
     {
-        ShowOne(heroLabel, Fragment_Type.Hero, heroFragmentId, heroCount);
+        // 英雄碎片一栏也可能是机甲碎片
+        bool mech = DataManager.Mechs.GetObject(FragmentUtils.GetFragmentBaseID(heroFragmentId)) != null;
+        ShowOne(heroLabel, mech ? Fragment_Type.Mech : Fragment_Type.Hero, heroFragmentId, heroCount);
         ShowOne(weaponLabel, Fragment_Type.Weapon, weaponFragmentId, weaponCount);
         ShowOne(mechLabel, Fragment_Type.Mech, mechFragmentId, mechCount);
     }

@@ -47,3 +47,25 @@ public class Harness
         return BattleScene.Instance.GetEnemies().OfType<T>().Where(c => !c.Dying).ToArray();
     }
 }
+
+/// <summary>
+/// What the battle tests look at: the player's hero and the live zombies.
+/// </summary>
+public abstract class BattleTestBase
+{
+    protected static Hero Hero
+    {
+        get { return BattleScene.Instance.GetHero(); }
+    }
+
+    protected static Zombie[] Zombies
+    {
+        get { return Harness.Enemies<Zombie>(); }
+    }
+
+    protected static void Place(Character c, float dx, float dy = 0)
+    {
+        c.transform.position = Hero.transform.position + new Vector3(dx, dy, 0);
+    }
+}
+
