@@ -96,6 +96,7 @@ public class BattleWorld
         ui._bossBlood.splitLabel = Build.Label(ui._bossBlood.transform, "Split");
         ui.buy_Ammo = Build.Child(t, "BuyAmmo");
         Build.Child<Animator>(ui.buy_Ammo.transform, "Anim");
+        Axis(ui.buy_Ammo.transform, "BuyAmmoButton", "Buy Ammo", 1);
         ui.battleGo = Build.Child<BattleGo>(t, "BattleGo");
         ui.battleGo.goObj = Build.Child(ui.battleGo.transform, "Go");
         ui.combo = Build.Child<Combo>(t, "Combo");
@@ -139,7 +140,6 @@ public class BattleWorld
         Axis(hui, "AttackButton1", "Fire", -1);
         Axis(hui, "DaoAttack", "Fire", 1);
         Axis(hui, "Roll", "Roll", 1);
-        Axis(hui, "BuyAmmoButton", "Buy Ammo", 1);
         ui.Medical_BuyItem = hui.Find("Medical").gameObject.AddComponent<BuyItem>();
         ui.Medical_BuyItem.itemId = 1;
         ui.Medical_BuyItem.countLabel = Build.Label(hui.Find("Medical"), "Count");
@@ -156,10 +156,13 @@ public class BattleWorld
         ui._switchButton.slots = new WeaponBarItem[4];
         for (int i = 0; i < 4; i++)
         {
-            WeaponBarItem item = Build.Child<WeaponBarItem>(ui._switchButton.transform, "Slot" + i);
+            int slot = i;
+            SwitchButton sb = ui._switchButton;
+            Transform button = Build.Button(sb.transform, "Slot" + i, () => sb.OnSlotClick(slot)).transform;
+            WeaponBarItem item = Build.Child<WeaponBarItem>(button, "Item");
             item.weaponRoot = Build.Child(item.transform, "WeaponRoot").transform;
             item.weaponName = Build.Label(item.transform, "Name");
-            ui._switchButton.slots[i] = item;
+            sb.slots[i] = item;
         }
 
         // mech controls
@@ -171,15 +174,16 @@ public class BattleWorld
         Axis(mui, "MainBatteryFire", "Roll", 1);
 
         // pause panel
+        Build.Button(t, "PauseButton", ui.TogglePause);
         ui.pausePanel = Build.Child<BattlePausePanelController>(t, "PausePanel", false);
         ui.pausePanel._questUI = QuestPanel(ui.pausePanel.transform, "QuestUI");
+        Build.Button(ui.pausePanel.transform, "ResumeButton", ui.TogglePause);
 
         // results
         stats = Build.Child<BattleStatsPanelController>(t, "StatsPanel", false);
         Transform st = stats.transform;
         stats.TouchText = Build.Child(st, "TouchText");
         Animator sa = stats.gameObject.AddComponent<Animator>();
-        sa.AddEvent(null, null, 0.5f, "PanelScoreIconsDown");
         sa.AddEvent(null, null, 1f, "PanelDownFinish");
         Build.Button(st, "Continue", stats.OnClickContinue);
         Build.Button(st, "Buy", stats.OnBuyClick);
@@ -192,6 +196,9 @@ public class BattleWorld
         win.scoreIcons = Build.Child(win.transform, "ScoreIcons").transform;
         foreach (string n in new string[] { "C", "B", "A", "S" })
             Build.Child(win.scoreIcons, n, false);
+        // the score icons' drop clip tells the results panel when it lands
+        win.scoreIcons.gameObject.AddComponent<AnimationEventTrigger>().target = new EventDelegate(stats.PanelScoreIconsDown);
+        win.scoreIcons.gameObject.AddComponent<Animator>().AddEvent(null, null, 0.5f, "Call");
         win.endSlot = Build.Child<BattleStatsPanelEndSlot>(win.transform, "EndSlot", false);
         win.endSlot.rewardLabel = Build.Label(win.endSlot.transform, "Reward");
         win.lootFragmentUI = Build.Child<LootFragmentUI>(win.transform, "LootFragment");

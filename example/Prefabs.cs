@@ -116,9 +116,14 @@ public static class Prefabs
             tp.onFinished.Add(new EventDelegate(hero.OnFinishRoll));
             hero.rollTwps[i] = tp;
         }
+        // footsteps come from the walk clip
+        go.AddComponent<AnimationAudio>().soundFilePath = new string[] { "Sound/Hero/Step" };
         Animator a = Anim(go);
+        a.AddEvent("moving", true, 0.25f, "OnPlaySound", 0);
         a.AddEvent("dying", true, 0.8f, "OnDead");
         a.AddEvent("outMech", true, 0.5f, "OnFinishOutMech");
+        // the roll clip ends the roll even when something stopped its tween
+        a.AddEvent("rolling", true, 0.5f, "OnFinishRoll");
         for (int style = 1; style <= 6; style++)
         {
             a.AddActivation("Dao", style, 0f, "Blade", false);
@@ -156,7 +161,7 @@ public static class Prefabs
         Weapon_Hero wh = weapon as Weapon_Hero;
         if (wh != null)
         {
-            wh.firePoses = new Transform[] { weapon.firePos };
+            wh.firePoses = new Transform[] { weapon.firePos, Build.Child(go.transform, "FirePos2").transform, Build.Child(go.transform, "FirePos3").transform };
             wh.level1 = new GameObject[] { Build.Child(go.transform, "Level1Parts") };
             wh.level2 = new GameObject[] { Build.Child(go.transform, "Level2Parts") };
         }
