@@ -72,6 +72,7 @@ public class BattleWorld
         scene.missionComplete = plane;
         scene.statsPanel = stats;
         scene.m_PanelGuide = _guide;
+        Build.Button(ui.pausePanel.transform, "BackButton", scene.Back);
 
         // street
         Root("Street").AddComponent<StreetControl>();

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Spawns its data's zombies under parent once the hero comes within reach of TriggerX: Count
-/// zombies at (X, Y), one every Interval seconds.
+/// Spawns its data's zombies (or traps, which the zombie table also describes) under parent once
+/// the hero comes within reach of TriggerX: Count of them at (X, Y), one every Interval seconds.
 /// </summary>
 public class CharacterSpawner : MonoBehaviour
 {
@@ -25,6 +25,13 @@ public class CharacterSpawner : MonoBehaviour
         GameObject go = PoolManager.Instance.BorrowResource(data.PrefabPath);
         parent.AttachChild(go.transform, false);
         go.transform.position = new Vector3(data.X, data.Y, 0);
+        Trap trap = go.GetComponent<Trap>();
+        if (trap != null)
+        {
+            trap.id = data.ZombieId;
+            trap.Init(PoolManager.Instance._resourcePool[data.PrefabPath]);
+            return;
+        }
         Zombie zombie = go.GetComponent<Zombie>();
         zombie.id = data.ZombieId;
         zombie.Init(PoolManager.Instance._resourcePool[data.PrefabPath]);
