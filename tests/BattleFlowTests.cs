@@ -204,12 +204,13 @@ public class BattleFlowTests : BattleTestBase
     public void SurvivingTheTimeFinishesTheQuest()
     {
         Harness h = new Harness();
-        GameRunningData.Instance.Weapons[0].WeaponId = 25;
-        h.Battle(4, "300");
+        BattleWorld w = h.Battle(4, "1");
+        Hero.lifeMax = Hero.life = 100000;
+        h.Play("580");
         Assert.False(BattleScene.Instance.quest.isFinished);
-        Hero.HealByScale(1);
-        h.Play("320");
-        Assert.True(BattleScene.Instance.quest.isFinished || Hero.Dying);
+        h.Play("30");
+        Assert.True(BattleScene.Instance.quest.isFinished);
+        Assert.True(w.plane.activeSelf);
     }
 
     /// <summary>
@@ -247,6 +248,8 @@ public class BattleFlowTests : BattleTestBase
         int heroFragments = FragmentUtils.GetHeroFragment(2);
         Assert.Equal(win.lootFragmentUI.heroLabel.gameObject.activeSelf ? reward.LootHeroFragmentAmount : 0, heroFragments);
         h.Play("90");
+        // the score icons' clip event reaches the panel through AnimationEventTrigger
+        Assert.Contains(EngineHost.Sounds, snd => snd.StartsWith("Play@"));
         LevelRewardData reward0 = DataManager.LevelRewads.Objects.First(r => r.LevelId == 1 && r.Score == 0);
         Assert.Equal(reward0.Gold + (score > 0 ? "+" + (reward.Gold - reward0.Gold) : ""), win.coinLabel.text);
         h.Play("click GiftClose", "240", "click Continue");

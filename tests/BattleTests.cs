@@ -89,6 +89,13 @@ public class BattleTests : BattleTestBase
         Assert.True(s._hitCounter > 0);
         Assert.Equal((float)s._hitCounter / s._fireCounter, s.HitRate, 3);
         Assert.Equal(30 - s._fireCounter, Hero.weapons[0].Ammo);
+        // with nothing in front a bullet flies its range (8 units at 15 a second) and is gone
+        foreach (Zombie z in Zombies)
+            z.transform.position = new Vector3(-40, 0, 0);
+        h.Play("20", "1 Fire=-1", "10");
+        Assert.Single(BattleScene.Instance.enemiesRoot.GetComponentsInChildren<Bullet>());
+        h.Play("10");
+        Assert.Empty(BattleScene.Instance.enemiesRoot.GetComponentsInChildren<Bullet>());
 
         Hero.weapons[0].Ammo = 1;
         h.Play("3 Fire=-1", "10");
