@@ -132,6 +132,12 @@ public class ActionTests : BattleTestBase
         h.Play("1 Roll=1", "30");
         Assert.Equal(HeroState.Other, Hero.heroState);
         Assert.True(Hero.transform.position.x < x + 2f);
+        // bumping into it also ends a knockback
+        fence.transform.position = Hero.transform.position + new Vector3(-0.4f, 0.5f, 0);
+        Hero.Knockback(3f);
+        Assert.Equal(HeroState.KnockBacking, Hero.heroState);
+        h.Play("2");
+        Assert.Equal(HeroState.Other, Hero.heroState);
         h.AssertNoErrors();
     }
 
