@@ -29,7 +29,7 @@ public class Fragment
 
     public void AddMechFragment(int fragmentId, int amount)
     {
-        HeroFragmentNum += amount;
+        AddHeroFragment(fragmentId, amount);
     }
 
     /// <summary>

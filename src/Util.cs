@@ -68,24 +68,12 @@ public static class Util
 
     public static int[] GetIntArrayFromString(string s, char separator)
     {
-        if (string.IsNullOrEmpty(s))
-            return new int[0];
-        string[] items = s.Split(separator);
-        int[] result = new int[items.Length];
-        for (int i = 0; i < items.Length; i++)
-            result[i] = int.Parse(items[i], CultureInfo.InvariantCulture);
-        return result;
+        return Array.ConvertAll(GetStringArrayFromString(s, separator), item => int.Parse(item, CultureInfo.InvariantCulture));
     }
 
     public static float[] GetFloatArrayFromString(string s, char separator)
     {
-        if (string.IsNullOrEmpty(s))
-            return new float[0];
-        string[] items = s.Split(separator);
-        float[] result = new float[items.Length];
-        for (int i = 0; i < items.Length; i++)
-            result[i] = float.Parse(items[i], CultureInfo.InvariantCulture);
-        return result;
+        return Array.ConvertAll(GetStringArrayFromString(s, separator), item => float.Parse(item, CultureInfo.InvariantCulture));
     }
 
     public static string[] GetStringArrayFromString(string s, char separator)
