@@ -31,23 +31,21 @@ public class DialogUIControl : MonoBehaviour
     }
 
     /// <summary>
-    /// 给当前英雄手上的武器买满弹药：价格是武器金币价的 1/10，金币不够就用武器钻石价的 1/10。
+    /// Fills the ammo of the weapon in the hero's hand for a tenth of the weapon's gold and gem
+    /// prices; when they cannot be paid, the buy-gems dialog opens instead.
     /// </summary>
     public void ShowBuyAmmo(WeaponData weaponData)
     {
         int gold = weaponData.PriceGold / 10;
         int gem = weaponData.PriceGems / 10;
-        if (Util.CanBuy(gold, 0))
+        if (Util.CanBuy(gold, gem))
         {
             GameRunningData.Instance.GoldSize -= gold;
-        }
-        else if (Util.CanBuy(0, gem))
-        {
             GameRunningData.Instance.GemSize -= gem;
         }
         else
         {
-            ShowBuyGemsDialog(true, 0, gem);
+            ShowBuyGemsDialog(true, gold, gem);
             return;
         }
         Hero hero = BattleScene.Instance.GetHero();

@@ -16,5 +16,6 @@ public class PanelHeroControler : MonoBehaviour
     public void DNABuildSuccess()
     {
         Debug.Log("PanelHeroControler.DNABuildSuccess: character " + selCharacterId);
+        GameRunningData.Save();
     }
 }

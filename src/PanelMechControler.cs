@@ -15,5 +15,6 @@ public class PanelMechControler : MonoBehaviour
     public void DNABuildSuccess()
     {
         Debug.Log("PanelMechControler.DNABuildSuccess");
+        GameRunningData.Save();
     }
 }

@@ -31,6 +31,7 @@ public class PanelWeaponControler : MonoBehaviour
     public void DNABuildSuccess()
     {
         Debug.Log("PanelWeaponControler.DNABuildSuccess: weapon " + selWeaponId);
+        GameRunningData.Save();
         ScrollToWeapon(selWeaponId, null);
     }
 }

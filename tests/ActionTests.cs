@@ -202,6 +202,12 @@ public class ActionTests : BattleTestBase
         Assert.Equal(4, Hero.weapons[0].AmmoBox);
         Assert.Equal("30/90", BattleUIController.Instance.AmmoText.text);
         Assert.Equal("30,4", PlayerPrefs.GetString("WeaponAmmo_25"));
+        GameRunningData.Instance.GoldSize = 59;
+        Hero.weapons[0].Ammo = 0;
+        Hero.weapons[0].AmmoBox = 1;
+        h.Play("15", "1 Fire=-1", "2");
+        Assert.Equal(0, Hero.weapons[0].Ammo);
+        Assert.True(DialogUIControl.Instance.buyGemsDialog.activeSelf);
         h.AssertNoErrors();
 
         Harness story = new Harness();

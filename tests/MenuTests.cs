@@ -146,14 +146,16 @@ public class MenuTests
         Assert.True(Row(d, "EndSlot").Find("To").gameObject.activeSelf);
         Assert.True(Row(d, "TJL").Find("NOTOPEN").gameObject.activeSelf);
         Assert.Equal("100", d.transform.Find("Price/Gold").GetComponent<UILabel>().text);
-        h.Play("click Build");
+        h.Play("gems 0", "click Build");
         Assert.False(d.gameObject.activeSelf);
         Assert.Equal(900, GameRunningData.Instance.GoldSize);
+        Assert.Equal(0, GameRunningData.Instance.GemSize);
         Assert.Equal(1, FragmentUtils.GetWeaponFragment(6)[1]);
 
-        h.Play("gold 10", "gems 0", "dna weapon 6 3", "click Build");
+        h.Play("gold 10", "gems 100", "dna weapon 6 3", "click Build");
         Assert.True(h.session.menu.dialog.buyGemsDialog.activeSelf);
         Assert.Equal(0, FragmentUtils.GetWeaponFragment(6)[2]);
+        Assert.Equal(100, GameRunningData.Instance.GemSize);
         h.Play("click CloseButton");
         Assert.False(d.gameObject.activeSelf);
         h.AssertNoErrors();
@@ -167,17 +169,21 @@ public class MenuTests
         DNADialog d = h.session.menu.dna;
         Assert.Equal(string.Format(GlobalText.DNABuildText, 6), d.transform.Find("Text2").GetComponent<UILabel>().text);
         Assert.Equal("480", d.transform.Find("Price/Gold").GetComponent<UILabel>().text);
-        h.Play("click Build");
+        h.Play("click Build", "restart");
         Assert.Equal(520, GameRunningData.Instance.GoldSize);
         Assert.Contains(2, GameRunningData.Instance.CharactersBuyFlag);
         Assert.Equal(0, FragmentUtils.GetHeroFragment(2));
 
         h.Play("dna mech 60");
+        d = h.session.menu.dna;
         Assert.True(Row(d, "Map").gameObject.activeSelf);
         Assert.Equal("200", d.transform.Find("Price/Gem").GetComponent<UILabel>().text);
         h.Play("click Build");
         Assert.True(h.session.menu.dialog.buyGemsDialog.activeSelf);
         Assert.DoesNotContain(60, GameRunningData.Instance.CharactersBuyFlag);
+        h.Play("gems 200", "click Build", "restart");
+        Assert.Equal(0, GameRunningData.Instance.GemSize);
+        Assert.Contains(60, GameRunningData.Instance.CharactersBuyFlag);
         h.AssertNoErrors();
     }
 
