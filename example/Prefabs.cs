@@ -157,7 +157,7 @@ public static class Prefabs
         else
             weapon = go.AddComponent<Weapon_Hero>();
         weapon.firePos = Build.Child(go.transform, "FirePos").transform;
-        weapon.firePos.localPosition = new Vector3(0.8f, 0.9f, 0);
+        weapon.firePos.localPosition = new Vector3(0.8f, 0.5f, 0);
         Weapon_Hero wh = weapon as Weapon_Hero;
         if (wh != null)
         {
@@ -229,7 +229,11 @@ public static class Prefabs
             default: z.attackMode = ZombieAttackMode.Attacking; break;
         }
         if (zombieId == 3 || zombieId == 4)
+        {
+            // a boss asset's coin carries the table's gold itself, beside its gem
+            z.lootUnits[0].lootValue = DataManager.Zombies.GetObject(zombieId).Gold;
             z.lootUnits.Add(new LootUnit { lootObj = Resources.Load("Prefab/Loot/Gem") as GameObject, lootCount = 1, lootValue = 2 });
+        }
         Soldier_Logistics soldier = z as Soldier_Logistics;
         if (soldier != null)
         {

@@ -114,6 +114,8 @@ public class Session
                 Step();
                 if (menu != null)
                     menu.Print(output);
+                else if (battle.ui.pausePanel.gameObject.activeSelf)
+                    output.WriteLine("  paused: " + battle.ui.pausePanel._questUI.objectiveLabel.text);
             }
             else if (parts[0] == "tap" || parts[0] == "touch")
             {

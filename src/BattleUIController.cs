@@ -659,20 +659,21 @@ public class BattleUIController : MonoBehaviour
 
         AudioManager.PlaySound(AudioManager.changeWeaponAmmoSound, 0.1f);
 
-        // The flag blocks gun fire until the 2.2 s reload effect's callback fills the magazine,
-        // uses up one box and saves.
+        // The flag blocks gun fire until the 2.2 s reload effect's callback fills the magazine of
+        // the weapon that started the reload, uses up one of its boxes and saves.
         _hero.changeWeaponAmmo = true;
+        BattleWeapon weapon = _hero.weapons[_hero.weaponIndex];
         _hero.AddExtraPrefab(PoolManager.changeWeaponAmmoPrefab, new Vector3(0.06f, 4.37f), 0, 2.2f, _hero.transform, delegate ()
         {
             _hero.changeWeaponAmmo = false;
-            _hero.weapons[_hero.weaponIndex].Ammo = AmmoCapacity;
-            _hero.weapons[_hero.weaponIndex].AmmoBox -= 1;
+            weapon.Ammo = AmmoCapacity;
+            weapon.AmmoBox -= 1;
 
-            AmmoOwned = _hero.weapons[_hero.weaponIndex].Ammo;
-            AmmoBox = _hero.weapons[_hero.weaponIndex].AmmoBox;
+            AmmoOwned = weapon.Ammo;
+            AmmoBox = weapon.AmmoBox;
             AmmoText.text = AmmoOwned.ToString() + "/" + (AmmoCapacity * (AmmoBox - 1));
 
-            GameRunningData.SaveWeaponAmmo(_hero.weapons[_hero.weaponIndex]);
+            GameRunningData.SaveWeaponAmmo(weapon);
         });
     }
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The blade attack button. styles is the swing being played (0 = idle, 1..5 the combo swings);
+/// The blade attack button. styles is the swing being played (0 = idle, 1..6 the combo swings);
 /// a swing lasts swingTime, and holding Fire chains the next style, otherwise the blade rests.
 /// </summary>
 public class DaoButton : MonoBehaviour
@@ -25,7 +25,7 @@ public class DaoButton : MonoBehaviour
         if (_timer > 0)
             return;
         if (SimInput.GetAxis("Fire") > 0)
-            styles = styles % 5 + 1;
+            styles = styles % 6 + 1;
         else
             ResetDao();
     }

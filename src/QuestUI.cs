@@ -16,7 +16,13 @@ public class QuestUI : MonoBehaviour
         gameObject.SetActive(true);
         titleLabel.text = levelData.StreetName;
         int[] targets = Util.GetIntArrayFromString(levelData.QuestObjectiveTarget, ',');
-        objectiveLabel.text = string.Format(levelData.QuestStatusTextFormat, 0, targets[targets.Length - 1]);
+        // The level being played shows its running count; from the menu it starts at 0.
+        int counter = 0;
+        if (BattleScene.Instance != null && BattleScene.Instance.levelData.Id == levelData.Id)
+        {
+            counter = (int)BattleScene.Instance.quest.objectives.counter;
+        }
+        objectiveLabel.text = string.Format(levelData.QuestStatusTextFormat, counter, targets[targets.Length - 1]);
         tipsLabel.text = levelData.MissionTips;
     }
 }

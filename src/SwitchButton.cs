@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The weapon bar: one item per weapon slot of the hero. Tapping a slot sets the Change Weapon axis
-/// to it, and the axis is released once the switch has happened.
+/// The weapon bar: one item per weapon slot of the hero. Tapping a slot that holds a weapon sets the
+/// Change Weapon axis to it, and the axis is released once the switch has happened.
 /// </summary>
 public class SwitchButton : MonoBehaviour
 {
@@ -23,7 +23,11 @@ public class SwitchButton : MonoBehaviour
 
     public void OnSlotClick(int slot)
     {
-        SimInput.SetAxis("Change Weapon", slot);
+        BattleWeapon w = BattleScene.Instance.GetHero().weapons[slot];
+        if (w != null && w.WeaponId != 0)
+        {
+            SimInput.SetAxis("Change Weapon", slot);
+        }
     }
 
     void Update()

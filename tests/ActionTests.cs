@@ -45,6 +45,13 @@ public class ActionTests : BattleTestBase
         Assert.True(BattleUIController.Instance.breakCooldown > 0);
         h.Play("2");
         Assert.True(BattleUIController.Instance.breakAttackTween2.activeSelf);
+        int top = 0;
+        for (int i = 0; i < 60; i++)
+        {
+            h.Play("1 Fire=1");
+            top = Mathf.Max(top, BattleUIController.Instance.daoButton.styles);
+        }
+        Assert.Equal(6, top);
         h.Play("1 Fire=-1");
         Assert.Equal((int)WeaponType.Gun, Current.WeaponType);
         h.AssertNoErrors();
@@ -245,6 +252,9 @@ public class ActionTests : BattleTestBase
         Assert.Equal(2, Hero.weaponIndex);
         Assert.True(BattleUIController.Instance.buy_Ammo.activeSelf);
         Assert.Equal(0f, SimInput.GetAxis("Change Weapon"));
+        // slot 3 holds no weapon: tapping it changes nothing
+        h.Play("click Slot3", "2");
+        Assert.Equal(2, Hero.weaponIndex);
         h.AssertNoErrors();
     }
 
@@ -254,10 +264,12 @@ public class ActionTests : BattleTestBase
         Harness h = new Harness();
         BattleWorld w = h.Battle(1, "40", "15 Horizontal=1");
         Assert.Contains(EngineHost.Sounds, s => s.StartsWith("Step"));
-        h.Play("click PauseButton");
+        Zombies[0].TakeDamage(1000, 2);
+        h.Play("1", "click PauseButton");
         Assert.Equal(0f, Time.timeScale);
         Assert.True(w.ui.pausePanel.gameObject.activeSelf);
         Assert.Equal("第一街区", w.ui.pausePanel._questUI.titleLabel.text);
+        Assert.Equal("消灭僵尸 1/6", w.ui.pausePanel._questUI.objectiveLabel.text);
         Vector3 at = Hero.transform.position;
         h.Play("30 Horizontal=1");
         Assert.Equal(at, Hero.transform.position);

@@ -194,6 +194,7 @@ public class BattleFlowTests : BattleTestBase
         Zombie minion = Zombies.First(z => z.id == 1);
         boss.TakeDamage(boss.lifeMax, 2);
         h.Play("3");
+        Assert.Contains(EngineHost.SceneObjects(), o => o.activeInHierarchy && o.GetComponent<Loot_Gold>() != null && o.GetComponent<Loot_Gold>().value == 100);
         Assert.True(BattleScene.Instance.quest.isFinished);
         Assert.True(minion.Dying || !minion.gameObject.activeSelf);
         Assert.True(w.plane.activeSelf);

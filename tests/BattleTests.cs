@@ -81,7 +81,8 @@ public class BattleTests : BattleTestBase
     public void BulletGunShootsReloadsAndPromptsForAmmo()
     {
         Harness h = new Harness();
-        h.Battle(1, "10");
+        // from the top of the street the shots still fly
+        h.Battle(1, "10", "60 Vertical=1");
         LineUp(3f);
         h.Play("20 Fire=-1");
         BattleScene s = BattleScene.Instance;
@@ -97,17 +98,21 @@ public class BattleTests : BattleTestBase
         h.Play("10");
         Assert.Empty(BattleScene.Instance.enemiesRoot.GetComponentsInChildren<Bullet>());
 
-        Hero.weapons[0].Ammo = 1;
-        h.Play("3 Fire=-1", "10");
-        Assert.True(Hero.changeWeaponAmmo);
-        h.Play("70");
-        Assert.Equal(30, Hero.weapons[0].Ammo);
-        Assert.Equal(3, Hero.weapons[0].AmmoBox);
-
         Hero.weapons[0].Ammo = 0;
         Hero.weapons[0].AmmoBox = 1;
         h.Play("10 Fire=-1");
         Assert.True(BattleUIController.Instance.buy_Ammo.activeSelf);
+
+        // the reload fills the gun that started it, though the blade is taken up meanwhile
+        BattleWeapon blade = Hero.weapons[1];
+        int bladeAmmo = blade.Ammo;
+        Hero.weapons[0].Ammo = 1;
+        h.Play("10", "3 Fire=-1", "10");
+        Assert.True(Hero.changeWeaponAmmo);
+        h.Play("1 Change_Weapon=1", "70");
+        Assert.Equal(30, Hero.weapons[0].Ammo);
+        Assert.Equal(3, Hero.weapons[0].AmmoBox);
+        Assert.Equal(bladeAmmo, blade.Ammo);
         h.AssertNoErrors();
     }
 
