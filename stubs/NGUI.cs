@@ -20,7 +20,6 @@ public class UIWidget : MonoBehaviour
 public class UILabel : UIWidget
 {
     public string mText = "";
-    public Color mColor = Color.white;
     public Color mGradientTop = Color.white;
     public Color mGradientBottom = new Color(0.7f, 0.7f, 0.7f);
 
@@ -28,12 +27,6 @@ public class UILabel : UIWidget
     {
         get { return mText; }
         set { mText = value; }
-    }
-
-    public Color color
-    {
-        get { return mColor; }
-        set { mColor = value; }
     }
 
     public Color gradientTop
@@ -104,12 +97,6 @@ public class EventDelegate
         }
     }
 
-    public EventDelegate(MonoBehaviour target, string methodName)
-    {
-        this.target = target;
-        this.methodName = methodName;
-    }
-
     public bool Execute()
     {
         if (!ReferenceEquals(target, null) && !string.IsNullOrEmpty(methodName))
@@ -136,11 +123,6 @@ public class EventDelegate
             if (d != null)
                 d.Execute();
         }
-    }
-
-    public static void Add(List<EventDelegate> list, Callback call)
-    {
-        list.Add(new EventDelegate(call));
     }
 }
 
@@ -169,42 +151,18 @@ public static class NGUITools
 public abstract class UITweener : MonoBehaviour
 {
     public float duration = 1f;
-    public float delay = 0f;
     public List<EventDelegate> onFinished = new List<EventDelegate>();
 
     private float factor;
-    private float delayLeft;
-    private bool begun;
-
-    public float tweenFactor
-    {
-        get { return factor; }
-        set { factor = Mathf.Clamp01(value); }
-    }
 
     public void ResetToBeginning()
     {
         factor = 0f;
-        begun = false;
     }
 
     void Update()
     {
-        float dt = Time.deltaTime;
-        if (!begun)
-        {
-            begun = true;
-            delayLeft = delay;
-        }
-        if (delayLeft > 0f)
-        {
-            delayLeft -= dt;
-            if (delayLeft > 0f)
-                return;
-            dt = -delayLeft;
-            delayLeft = 0f;
-        }
-        factor += duration > 0f ? dt / duration : 1f;
+        factor += duration > 0f ? Time.deltaTime / duration : 1f;
         if (factor >= 1f)
         {
             factor = 1f;

@@ -7,23 +7,16 @@ namespace UnityEngine
 {
     public struct AnimatorStateInfo
     {
-        private string stateName;
         private float time;
 
-        internal AnimatorStateInfo(string stateName, float time)
+        internal AnimatorStateInfo(float time)
         {
-            this.stateName = stateName;
             this.time = time;
         }
 
         public float normalizedTime
         {
             get { return time; }
-        }
-
-        public bool IsName(string name)
-        {
-            return stateName == name;
         }
     }
 
@@ -57,9 +50,7 @@ namespace UnityEngine
 
         [NonSerialized] private Dictionary<string, bool> bools = new Dictionary<string, bool>();
         [NonSerialized] private Dictionary<string, int> ints = new Dictionary<string, int>();
-        [NonSerialized] private Dictionary<string, float> floats = new Dictionary<string, float>();
         [NonSerialized] private List<Pending> pending = new List<Pending>();
-        [NonSerialized] private string stateName = "";
         [NonSerialized] private float stateTime;
 
         public Animator()
@@ -109,12 +100,6 @@ namespace UnityEngine
             bools[name] = false;
         }
 
-        // True while a trigger is set and not reset (no state machine consumes it).
-        public bool GetTrigger(string name)
-        {
-            return GetBool(name);
-        }
-
         public void SetInteger(string name, int value)
         {
             int before = GetInteger(name);
@@ -129,26 +114,14 @@ namespace UnityEngine
             return ints.TryGetValue(name, out v) ? v : 0;
         }
 
-        public void SetFloat(string name, float value)
-        {
-            floats[name] = value;
-        }
-
-        public float GetFloat(string name)
-        {
-            float v;
-            return floats.TryGetValue(name, out v) ? v : 0f;
-        }
-
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
         {
-            this.stateName = stateName;
             stateTime = float.IsInfinity(normalizedTime) || float.IsNaN(normalizedTime) ? 0f : normalizedTime;
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
-            return new AnimatorStateInfo(stateName, stateTime);
+            return new AnimatorStateInfo(stateTime);
         }
 
         // Events are only scheduled while the animator can play (enabled, on an active scene object).

@@ -15,11 +15,6 @@ namespace UnityEngine
             all.Add(this);
         }
 
-        public bool orthographic
-        {
-            get { return true; }
-        }
-
         public float aspect
         {
             get { return (float)Screen.width / Screen.height; }

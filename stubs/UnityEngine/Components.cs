@@ -123,11 +123,6 @@ namespace UnityEngine
             EngineCore.AddInvoke(this, methodName, time);
         }
 
-        public void CancelInvoke()
-        {
-            EngineCore.CancelInvokes(this);
-        }
-
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             return EngineCore.StartCoroutine(this, routine);
@@ -165,19 +160,16 @@ namespace UnityEngine
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool isPlaying { get; private set; }
 
         public void Play()
         {
             if (clip == null || !CanPlay())
                 return;
-            isPlaying = true;
             Record(clip, volume);
         }
 
         public void Stop()
         {
-            isPlaying = false;
         }
 
         public void PlayOneShot(AudioClip clip, float volume = 1f)

@@ -52,12 +52,6 @@ namespace UnityEngine
             EngineCore.Step(dt);
         }
 
-        public static void Run(int frames, float dt = 1f / 30f)
-        {
-            for (int i = 0; i < frames; i++)
-                EngineCore.Step(dt);
-        }
-
         // An asset object (not in the scene): no messages, updates or physics for it or its children.
         public static GameObject NewPrefab(string name)
         {
@@ -82,11 +76,6 @@ namespace UnityEngine
             Application.platform = platform;
         }
 
-        public static void Seed(int seed)
-        {
-            Random.source = new System.Random(seed);
-        }
-
         // Mouse button 0 goes down at that screen position during the next step.
         public static void Click(Vector3 screenPos)
         {
@@ -100,7 +89,6 @@ namespace UnityEngine
             UnityEngine.Touch t = new UnityEngine.Touch();
             t.phase = TouchPhase.Began;
             t.position = screenPos;
-            t.fingerId = Input.touches.Count;
             Input.touches.Add(t);
         }
 

@@ -17,7 +17,6 @@ namespace UnityEngine
     {
         public TouchPhase phase { get; internal set; }
         public Vector2 position { get; internal set; }
-        public int fingerId { get; internal set; }
     }
 
     public enum RuntimePlatform
@@ -47,12 +46,6 @@ namespace UnityEngine
             return button >= 0 && button < buttonDown.Length && buttonDown[button];
         }
 
-        // Held only during the frame of a click (no drags are simulated).
-        public static bool GetMouseButton(int button)
-        {
-            return GetMouseButtonDown(button);
-        }
-
         public static int touchCount
         {
             get { return touches.Count; }
@@ -74,7 +67,6 @@ namespace UnityEngine
     public static class Time
     {
         internal static double scaledTime;
-        internal static double realTime;
         internal static float step;
         internal static float scaledStep;
         internal static int frame;
@@ -89,21 +81,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime
         {
             get { return step; }
-        }
-
-        public static float time
-        {
-            get { return (float)scaledTime; }
-        }
-
-        public static float unscaledTime
-        {
-            get { return (float)realTime; }
-        }
-
-        public static int frameCount
-        {
-            get { return frame; }
         }
     }
 
@@ -123,11 +100,6 @@ namespace UnityEngine
         public static void LoadLevel(string name)
         {
             requestedLevel = name;
-        }
-
-        public static string loadedLevelName
-        {
-            get { return requestedLevel ?? ""; }
         }
     }
 }

@@ -19,11 +19,6 @@ namespace UnityEngine
             set { objectName = value; }
         }
 
-        public int GetInstanceID()
-        {
-            return instanceId;
-        }
-
         public static void Destroy(Object obj)
         {
             Destroy(obj, 0f);
@@ -42,12 +37,7 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original)
         {
-            return Cloner.Instantiate(original, false, Vector3.zero, Quaternion.identity);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Cloner.Instantiate(original, true, position, rotation);
+            return Cloner.Instantiate(original);
         }
 
         // Copy of a plain asset (not a GameObject or component) for Instantiate.
@@ -289,19 +279,6 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value = null)
         {
             EngineCore.SendMessage(this, methodName, value);
-        }
-
-        // An active scene object by name, or by "Parent/Child" path.
-        public static GameObject Find(string name)
-        {
-            foreach (GameObject go in EngineCore.objects)
-            {
-                if (!go.IsLive)
-                    continue;
-                if (name.IndexOf('/') < 0 ? go.name == name : ("/" + EngineCore.PathOf(go)).EndsWith("/" + name.TrimStart('/')))
-                    return go;
-            }
-            return null;
         }
     }
 }

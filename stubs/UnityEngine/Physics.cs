@@ -47,7 +47,6 @@ namespace UnityEngine
     public class Collision2D
     {
         public GameObject gameObject { get; internal set; }
-        public Collider2D collider { get; internal set; }
     }
 
     public sealed class Rigidbody2D : Component
@@ -76,7 +75,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
-        public Vector3 point { get; internal set; }
     }
 
     public static class Physics
@@ -102,7 +100,6 @@ namespace UnityEngine
                 {
                     best = t;
                     hitInfo.collider = box;
-                    hitInfo.point = ray.origin + ray.direction * t;
                 }
             }
             return best < float.MaxValue;
@@ -171,8 +168,8 @@ namespace UnityEngine
                     else
                     {
                         string message = stay ? "OnCollisionStay2D" : "OnCollisionEnter2D";
-                        EngineCore.SendMessage(a.go, message, new Collision2D { gameObject = b.go, collider = b });
-                        EngineCore.SendMessage(b.go, message, new Collision2D { gameObject = a.go, collider = a });
+                        EngineCore.SendMessage(a.go, message, new Collision2D { gameObject = b.go });
+                        EngineCore.SendMessage(b.go, message, new Collision2D { gameObject = a.go });
                     }
                 }
             }

@@ -538,7 +538,6 @@ namespace UnityEngine
             Time.step = dt;
             Time.scaledStep = dt * Time.timeScale;
             Time.scaledTime += Time.scaledStep;
-            Time.realTime += dt;
 
             RunStarts();
             Physics.Step2D();
@@ -628,7 +627,6 @@ namespace UnityEngine
             Screen.height = 720;
             Time.timeScale = 1f;
             Time.scaledTime = 0;
-            Time.realTime = 0;
             Time.step = 0f;
             Time.scaledStep = 0f;
             Time.frame = 0;
