@@ -1,5 +1,6 @@
 /// <summary>
-/// 攻防克制表（AttackDefence.csv）的一行：攻击类型打在防御类型上的伤害系数。
+/// A row of the attack-defence table (AttackDefence.csv): the damage factor when an attack type
+/// hits a defence type.
 /// </summary>
 public class AttackDefenceData
 {

@@ -1,5 +1,6 @@
 /// <summary>
-/// 攻击类型。武器和子弹的攻击类型与防御类型一起查克制系数（DataManager.GetAttackDefenceFactor）。
+/// Attack type. A weapon's or bullet's attack type is looked up together with the defence type to
+/// get the damage factor (DataManager.GetAttackDefenceFactor).
 /// </summary>
 public enum AttackType
 {

@@ -1,5 +1,6 @@
 /// <summary>
-/// 一把带进战斗的武器：当前弹匣里的子弹和剩余弹匣数（含当前这一个）。
+/// A weapon taken into battle: the bullets in the current magazine and the magazines left
+/// (including the current one).
 /// </summary>
 public class BattleWeapon
 {

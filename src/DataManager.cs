@@ -3,7 +3,8 @@ using DataDict;
 using UnityEngine;
 
 /// <summary>
-/// 游戏的全部数据表。每张表第一次用到时从 Resources 的 Data/&lt;表名&gt; 读取 CSV。
+/// All of the game's data tables. Each table is read from the CSV at Data/&lt;table name&gt; in
+/// Resources the first time it is used.
 /// </summary>
 public static class DataManager
 {
@@ -101,7 +102,7 @@ public static class DataManager
     }
 
     /// <summary>
-    /// 一关的刷怪点，按表中顺序。
+    /// A level's spawn points, in table order.
     /// </summary>
     public static DataTable<LevelSpawnerData> GetLevelSpawners(int levelId)
     {
@@ -115,7 +116,7 @@ public static class DataManager
     }
 
     /// <summary>
-    /// 攻击类型对防御类型的伤害系数，表中没有时为 1。
+    /// The damage factor of an attack type against a defence type; 1 when the table has no entry.
     /// </summary>
     public static float GetAttackDefenceFactor(int attackType, int defenceType)
     {

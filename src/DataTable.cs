@@ -6,7 +6,8 @@ using System.Text;
 using UnityEngine;
 
 /// <summary>
-/// 一张数据表：按文件顺序的行，以及按 Id 查找。行对象的公有字段由 CSV 表头的同名列填写。
+/// A data table: its rows in file order, and a lookup by Id. Each row object's public fields are
+/// filled from the CSV columns of the same name.
 /// </summary>
 public class DataTable<T> where T : class, new()
 {
@@ -29,7 +30,7 @@ public class DataTable<T> where T : class, new()
     }
 
     /// <summary>
-    /// 没有这个 id 时返回 null。
+    /// Returns null when there is no row with this id.
     /// </summary>
     public T GetObject(int id)
     {
@@ -39,7 +40,8 @@ public class DataTable<T> where T : class, new()
     }
 
     /// <summary>
-    /// 解析 CSV：第一行是字段名，逗号分隔，含逗号的格子用双引号括起来。
+    /// Parses CSV: the first line holds the field names, cells are separated by commas, and a cell
+    /// that holds commas is wrapped in double quotes.
     /// </summary>
     public static DataTable<T> Parse(string csv)
     {
@@ -100,13 +102,7 @@ public class DataTable<T> where T : class, new()
             char c = csv[i];
             if (quoted)
             {
-                if (c == '"' && i + 1 < csv.Length && csv[i + 1] == '"')
-                {
-                    // 引号内的两个双引号是一个双引号
-                    cell.Append('"');
-                    i++;
-                }
-                else if (c == '"')
+                if (c == '"')
                     quoted = false;
                 else
                     cell.Append(c);

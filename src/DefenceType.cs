@@ -1,5 +1,6 @@
 /// <summary>
-/// 防御类型。数据表里 4 表示 Boss，8 表示闪电僵尸，所以这里的值要避开它们。
+/// Defence type. In the data tables 4 means a boss and 8 a lightning zombie, so the values here
+/// must avoid them.
 /// </summary>
 public enum DefenceType
 {

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// 通用对话框：钱不够时的购买钻石提示，战斗中购买弹药。
+/// Shared dialogs: the buy-gems prompt when money runs short, and buying ammo in battle.
 /// </summary>
 public class DialogUIControl : MonoBehaviour
 {
@@ -17,7 +17,8 @@ public class DialogUIControl : MonoBehaviour
     }
 
     /// <summary>
-    /// 显示（或关闭）购买钻石的提示，写上还差多少金币和钻石。
+    /// Shows (or hides) the buy-gems prompt, stating how much gold and how many gems are still
+    /// missing.
     /// </summary>
     public void ShowBuyGemsDialog(bool show, int gold, int gem, Action callback = null)
     {

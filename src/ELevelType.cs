@@ -1,5 +1,5 @@
 /// <summary>
-/// 特殊关卡类型。
+/// Special level types.
 /// </summary>
 public enum ELevelType
 {

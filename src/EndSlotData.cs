@@ -1,5 +1,6 @@
 /// <summary>
-/// 通关抽奖表（EndSlots.csv）的一行。Id 是关卡 id，Type 是 Fragment_Type 的碎片编号，ExtraData 是碎片 id。
+/// A row of the level-clear draw table (EndSlots.csv). Id is the level id, Type is a Fragment_Type
+/// fragment code and ExtraData is the fragment id.
 /// </summary>
 public class EndSlotData
 {

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// 战力 = 存档里的基础战力（通关、领奖时增加）+ 当前英雄和出战武器的战力。
+/// Fighting power = the saved base power (raised by clearing levels and claiming rewards) + the
+/// power of the current hero and the equipped weapons.
 /// </summary>
 public static class FightingControler
 {
@@ -25,7 +26,7 @@ public static class FightingControler
     }
 
     /// <summary>
-    /// 基础战力 + 英雄血量上限 / 10 + 出战武器的伤害之和。
+    /// Base power + the hero's max life / 10 + the sum of the equipped weapons' damage.
     /// </summary>
     public static int GetAllFighting()
     {

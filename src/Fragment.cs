@@ -1,6 +1,7 @@
 /// <summary>
-/// 玩家拥有的一件物品的碎片。英雄和机甲按总数计（机甲碎片和英雄碎片存在同一张表里，
-/// 用同一个计数）；武器由四个不同的零件组成，每个零件有或没有。
+/// The fragments of one item the player owns. Heroes and mechs count a total (mech and hero
+/// fragments are kept in the same table with the same counter); a weapon is made of four different
+/// parts, each either owned or not.
 /// </summary>
 public class Fragment
 {
@@ -33,7 +34,7 @@ public class Fragment
     }
 
     /// <summary>
-    /// 碎片 id 的后两位是零件序号（从 1 开始）。
+    /// The last two digits of the fragment id are the part number (starting at 1).
     /// </summary>
     public void AddWeaponFragment(int fragmentId)
     {

@@ -1,5 +1,6 @@
 /// <summary>
-/// 碎片类型。Hero/Weapon/Mech 选择碎片存放的位置；HeroFramgent/WeaponFramgent 是老虎机和抽奖表里的类型编号。
+/// Fragment type. Hero/Weapon/Mech choose where the fragments are stored;
+/// HeroFramgent/WeaponFramgent are the type codes used in the slot-machine and draw tables.
 /// </summary>
 public enum Fragment_Type
 {

@@ -3,8 +3,8 @@ using System.Text.Json;
 using UnityEngine;
 
 /// <summary>
-/// 玩家存档。第一次用到时从 PlayerPrefs 读取（没有存档则是新玩家），Save() 整体写回。
-/// 另有按键存取的零散数据和每把武器的弹药。
+/// The player's save. Read from PlayerPrefs on first use (a new player if there is no save); Save()
+/// writes the whole of it back. Also holds loose data stored by key, and each weapon's ammo.
 /// </summary>
 public class GameRunningData
 {
@@ -107,7 +107,7 @@ public class GameRunningData
     }
 
     /// <summary>
-    /// 按键存一个 int、bool、float 或 string。
+    /// Stores an int, bool, float or string under a key.
     /// </summary>
     public static void SaveData<T>(string key, T value)
     {
@@ -124,7 +124,7 @@ public class GameRunningData
     }
 
     /// <summary>
-    /// 按键读一个 int、bool、float 或 string，没有存过时返回 defaultValue。
+    /// Reads an int, bool, float or string by key; returns defaultValue if nothing was stored.
     /// </summary>
     public static T LoadData<T>(string key, T defaultValue)
     {
@@ -143,7 +143,7 @@ public class GameRunningData
     }
 
     /// <summary>
-    /// 存过的弹药（"弹匣子弹,弹匣数"），没有存过则是满的。
+    /// The saved ammo ("magazine ammo,magazine count"); full if nothing was saved.
     /// </summary>
     public static BattleWeapon LoadWeaponAmmo(int weaponId)
     {

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// 主菜单界面：关卡任务面板、挑战关卡任务面板、商城和金币钻石显示。
+/// Main menu screen: the level quest panel, the challenge-level quest panel, the shop and the gold
+/// and gem display.
 /// </summary>
 public class GameUIControler : MonoBehaviour
 {

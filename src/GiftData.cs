@@ -1,5 +1,6 @@
 /// <summary>
-/// 礼包表（Gifts.csv）的一行。Gift1ExtraData 是武器 id，Gift2ExtraData 是角色 id。
+/// A row of the gift pack table (Gifts.csv). Gift1ExtraData is a weapon id, Gift2ExtraData a
+/// character id.
 /// </summary>
 public class GiftData
 {

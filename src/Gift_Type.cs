@@ -1,5 +1,5 @@
 /// <summary>
-/// 礼包类型（GiftData.Type）。
+/// Gift pack type (GiftData.Type).
 /// </summary>
 public enum Gift_Type
 {

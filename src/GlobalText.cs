@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// 界面上的固定文字。
+/// Fixed text shown in the UI.
 /// </summary>
 public static class GlobalText
 {

@@ -1,5 +1,5 @@
 /// <summary>
-/// 特殊伤害来源，和武器的攻击类型共用一个编号空间。
+/// Special damage sources; they share one numbering space with weapon attack types.
 /// </summary>
 public enum GoodsType
 {

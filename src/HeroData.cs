@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// 英雄表（Heroes.csv）的一行。升级后的英雄 id 为原始 id * 100 + 等级。
+/// A row of the hero table (Heroes.csv). An upgraded hero's id is the original id * 100 + level.
 /// </summary>
 public class HeroData
 {

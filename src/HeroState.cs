@@ -1,5 +1,5 @@
 /// <summary>
-/// 英雄的状态。
+/// Hero states.
 /// </summary>
 public enum HeroState
 {

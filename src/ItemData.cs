@@ -1,5 +1,6 @@
 /// <summary>
-/// 道具表（Items.csv）的一行：1 医疗包（Parameter 回血比例），2 手雷（Parameter 伤害，RangeX/RangeY 爆炸范围）。
+/// A row of the item table (Items.csv): 1 medical kit (Parameter is the heal ratio), 2 grenade
+/// (Parameter is the damage, RangeX/RangeY the blast range).
 /// </summary>
 public class ItemData
 {

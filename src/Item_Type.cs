@@ -1,5 +1,5 @@
 /// <summary>
-/// 可以获得的物品（Util.GetItem）。
+/// Things that can be obtained (Util.GetItem).
 /// </summary>
 public enum Item_Type
 {

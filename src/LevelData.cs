@@ -1,5 +1,6 @@
 /// <summary>
-/// 关卡表（Levels.csv）的一行。Id 小于等于 0 是故事关卡，大于 50 是挑战关卡；Type 1 普通关卡，2 精英关卡。
+/// A row of the level table (Levels.csv). Ids of 0 or less are story levels, above 50 challenge
+/// levels; Type 1 is a normal level, 2 an elite level.
 /// </summary>
 public class LevelData
 {

@@ -1,5 +1,6 @@
 /// <summary>
-/// 关卡奖励表（LevelRewards.csv）的一行：某关某个评分的奖励和碎片掉落。
+/// A row of the level reward table (LevelRewards.csv): the rewards and fragment drops for one score
+/// in one level.
 /// </summary>
 public class LevelRewardData
 {

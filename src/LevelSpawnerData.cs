@@ -1,5 +1,6 @@
 /// <summary>
-/// 刷怪表（LevelSpawners.csv）的一行：英雄走到 TriggerX 后，在 (X, Y) 每隔 Interval 秒刷一只，共 Count 只。
+/// A row of the spawner table (LevelSpawners.csv): once the hero reaches TriggerX, one is spawned
+/// at (X, Y) every Interval seconds, Count in all.
 /// </summary>
 public class LevelSpawnerData
 {

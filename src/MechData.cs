@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// 机甲表（Mechs.csv）的一行。
+/// A row of the mech table (Mechs.csv).
 /// </summary>
 public class MechData
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// 商城的英雄页。selCharacterId 是选中英雄的序号（DisplayIndex - 1）。
+/// The shop's hero page. selCharacterId is the selected hero's index (DisplayIndex - 1).
 /// </summary>
 public class PanelHeroControler : MonoBehaviour
 {

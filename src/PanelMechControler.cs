@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// 商城的机甲页。
+/// The shop's mech page.
 /// </summary>
 public class PanelMechControler : MonoBehaviour
 {

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// 商城的武器页。
+/// The shop's weapon page.
 /// </summary>
 public class PanelWeaponControler : MonoBehaviour
 {
@@ -16,7 +16,7 @@ public class PanelWeaponControler : MonoBehaviour
     }
 
     /// <summary>
-    /// 选中这把武器，完成后调用 callback。
+    /// Selects this weapon, then calls callback.
     /// </summary>
     public void ScrollToWeapon(int weaponId, Action callback)
     {
@@ -26,7 +26,7 @@ public class PanelWeaponControler : MonoBehaviour
     }
 
     /// <summary>
-    /// 零件买到后刷新当前选中的武器。
+    /// Once a part has been bought: saves the player's data and selects the weapon again.
     /// </summary>
     public void DNABuildSuccess()
     {

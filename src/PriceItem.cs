@@ -1,5 +1,5 @@
 /// <summary>
-/// 一个价格：金币和钻石。
+/// A price: gold and gems.
 /// </summary>
 public class PriceItem
 {

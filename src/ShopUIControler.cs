@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// 商城：武器页和英雄页。m_Main 是主菜单，slotButton 是主菜单上的老虎机按钮。
+/// The shop: the weapon page and the hero page. m_Main is the main menu, slotButton the
+/// slot-machine button on the main menu.
 /// </summary>
 public class ShopUIControler : MonoBehaviour
 {
@@ -16,7 +17,7 @@ public class ShopUIControler : MonoBehaviour
     }
 
     /// <summary>
-    /// 打开商城的武器页并选中这把武器。
+    /// Opens the shop's weapon page and selects this weapon.
     /// </summary>
     public void InvokeOpenShopToWeapon(int weaponId)
     {
@@ -26,7 +27,7 @@ public class ShopUIControler : MonoBehaviour
     }
 
     /// <summary>
-    /// 打开商城的英雄页（选中的英雄见 PanelHeroControler.selCharacterId）。
+    /// Opens the shop's hero page (the selected hero is PanelHeroControler.selCharacterId).
     /// </summary>
     public void InvokeOpenToHero()
     {

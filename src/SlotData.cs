@@ -1,5 +1,6 @@
 /// <summary>
-/// 商城老虎机奖励表（Slots.csv）的一行。Type 是 Fragment_Type 的碎片编号，ExtraData 是碎片 id。
+/// A row of the shop slot-machine reward table (Slots.csv). Type is a Fragment_Type fragment code,
+/// ExtraData the fragment id.
 /// </summary>
 public class SlotData
 {

@@ -1,5 +1,5 @@
 /// <summary>
-/// 街道表（Streets.csv）的一行：一条街道某一层（Type）的一种景物。
+/// A row of the street table (Streets.csv): one kind of scenery on one layer (Type) of a street.
 /// </summary>
 public class StreetData
 {

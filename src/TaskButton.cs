@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// 任务面板上的前往/领奖按钮。
+/// The go/claim button on the task panel.
 /// </summary>
 public class TaskButton : MonoBehaviour
 {

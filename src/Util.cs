@@ -3,7 +3,8 @@ using System.Collections.Generic;
 using System.Globalization;
 
 /// <summary>
-/// 通用工具。id 规则：小于 100 的是 1 级的原始 id；升级后的 id = 原始 id * 100 + 等级（2503 = 25 号武器 3 级）。
+/// Common helpers. Id rule: ids under 100 are original ids at level 1; an upgraded id is
+/// original id * 100 + level (2503 = weapon 25 at level 3).
 /// </summary>
 public static class Util
 {
@@ -21,7 +22,7 @@ public static class Util
     }
 
     /// <summary>
-    /// 界面上显示的等级。
+    /// The level shown in the UI.
     /// </summary>
     public static int GetWeaponHeroLevelID(int id)
     {
@@ -29,7 +30,7 @@ public static class Util
     }
 
     /// <summary>
-    /// 这件武器（或英雄）在表里的最高等级。
+    /// The highest level this weapon (or hero) has in the table.
     /// </summary>
     public static int GetMaxLevel(bool isWeapon, int id)
     {
@@ -55,7 +56,8 @@ public static class Util
     }
 
     /// <summary>
-    /// 玩家把这件武器（或英雄）升到的 id；没有升级过就是传入的 id。
+    /// The id the player has upgraded this weapon (or hero) to; the given id if it was never
+    /// upgraded.
     /// </summary>
     public static int GetCurrMaxID(bool isWeapon, int id)
     {
@@ -119,7 +121,8 @@ public static class Util
     }
 
     /// <summary>
-    /// 获得物品。count 为负数时扣除（金币、钻石、英雄和机甲碎片）；save 为 true 时存档。
+    /// Grants an item. A negative count deducts it (gold, gems, hero and mech fragments); saves the
+    /// game when save is true.
     /// </summary>
     public static void GetItem(Item_Type type, int id, float count, bool save = false)
     {
@@ -159,7 +162,8 @@ public static class Util
     }
 
     /// <summary>
-    /// 把武器装到 0 号之后的第一个空位（都满了就换掉 1 号），弹药是满的。
+    /// Equips the weapon in the first empty slot after slot 0 (replacing slot 1 if all are full),
+    /// with full ammo.
     /// </summary>
     public static void EquipWeapon(int weaponId)
     {
@@ -194,7 +198,7 @@ public static class Util
     }
 
     /// <summary>
-    /// 挑战关卡（id 大于 50）的难度文字，其他关卡为空。
+    /// The difficulty text of a challenge level (id above 50); empty for other levels.
     /// </summary>
     public static string GetTJLDegree(int levelId)
     {

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// 武器表（Weapons.csv）的一行。升级后的武器 id 为原始 id * 100 + 等级。
+/// A row of the weapon table (Weapons.csv). An upgraded weapon's id is original id * 100 + level.
 /// </summary>
 public class WeaponData : WeaponSimpleData
 {

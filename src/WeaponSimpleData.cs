@@ -1,5 +1,6 @@
 /// <summary>
-/// 武器模型开火用到的数据。武器表的行（WeaponData）继承它，装备时直接交给 Weapon.updateUI。
+/// The data a weapon model fires with. Weapon table rows (WeaponData) inherit it and are handed
+/// straight to Weapon.updateUI on equip.
 /// </summary>
 public class WeaponSimpleData
 {

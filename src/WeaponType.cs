@@ -1,5 +1,5 @@
 /// <summary>
-/// 武器种类（WeaponData.WeaponType）。
+/// Weapon kind (WeaponData.WeaponType).
 /// </summary>
 public enum WeaponType
 {

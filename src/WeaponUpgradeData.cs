@@ -1,9 +1,7 @@
 /// <summary>
-/// 武器升级表（WeaponUpgrades.csv）的一行：Id 可以升级到 NextId，花费 Gold。
+/// One row of the weapon upgrade table (WeaponUpgrades.csv): a weapon id that can still be upgraded.
 /// </summary>
 public class WeaponUpgradeData
 {
     public int Id;
-    public int NextId;
-    public int Gold;
 }

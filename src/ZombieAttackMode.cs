@@ -1,5 +1,5 @@
 /// <summary>
-/// 僵尸的行为模式。
+/// Zombie behaviour modes.
 /// </summary>
 public enum ZombieAttackMode
 {

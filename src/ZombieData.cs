@@ -1,5 +1,6 @@
 /// <summary>
-/// 僵尸表（Zombies.csv）的一行。陷阱也用这张表：BulletSpeed 是对僵尸的伤害比例，MoveSpeed 为 1 表示放在英雄脚下。
+/// A row of the zombie table (Zombies.csv). Traps use this table too: BulletSpeed is their damage
+/// ratio against zombies, and MoveSpeed 1 places them at the hero's feet.
 /// </summary>
 public class ZombieData
 {

@@ -1,5 +1,5 @@
 /// <summary>
-/// 僵尸技能表（ZombieSkills.csv）的一行。
+/// A row of the zombie skill table (ZombieSkills.csv).
 /// </summary>
 public class ZombieSkillData
 {

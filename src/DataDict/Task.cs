@@ -1,7 +1,7 @@
 namespace DataDict
 {
     /// <summary>
-    /// 玩家当前的任务和进度（TaskControler 存档）。
+    /// The player's current mission and its progress (saved by TaskControler).
     /// </summary>
     public class Task
     {
@@ -9,7 +9,6 @@ namespace DataDict
         {
             UnFinish = 0,    // 进行中
             UnSubmit,        // 已完成，未领奖
-            Submitted,       // 已领奖
         }
 
         public int taskId;

@@ -1,7 +1,8 @@
 namespace DataDict
 {
     /// <summary>
-    /// 任务表（Tasks.csv）的一行。Type 为 Level / Kill / UpGrade / Eradicate，Explain 里的 {0} 按类型填写。
+    /// A row of the mission table (Tasks.csv). Type is Level / Kill / UpGrade / Eradicate; the {0} in
+    /// Explain is filled in by type.
     /// </summary>
     public class TaskData
     {
