@@ -59,7 +59,9 @@ public class AudioManager : MonoBehaviour
     public static void PlaySound(string path, float volume = 1f)
     {
         if (string.IsNullOrEmpty(path))
+        {
             return;
+        }
         AudioManager m = Instance;
         m._effect.PlayOneShot(Resources.Load<AudioClip>(path), volume * GameRunningData.Instance.soundVolume);
     }

@@ -15,7 +15,9 @@ public class BattleStatsPanelEndSlot : MonoBehaviour
         foreach (EndSlotData card in DataManager.EndSlotDatas.Objects)
         {
             if (card.Id != levelData.Id)
+            {
                 continue;
+            }
             if (card.Type == (int)Fragment_Type.WeaponFramgent)
             {
                 Util.GetItem(Item_Type.WeaponFragment, card.ExtraData, 1, true);

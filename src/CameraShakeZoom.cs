@@ -69,7 +69,9 @@ public class CameraShakeZoom : MonoBehaviour
             t += Time.unscaledDeltaTime;
         }
         for (t = 0; t < stay; t += Time.unscaledDeltaTime)
+        {
             yield return null;
+        }
         Time.timeScale = 1;
         cam.orthographicSize = size;
         transform.position = origin;

@@ -46,7 +46,9 @@ public class Character : SceneObject
         get
         {
             if (_animator == null)
+            {
                 _animator = GetComponentInChildren<Animator>();
+            }
             return _animator;
         }
     }
@@ -87,7 +89,9 @@ public class Character : SceneObject
         get
         {
             if (_dying || _static)
+            {
                 return 0;
+            }
             return Freezed ? moveSpeed * freezeTimeScale : moveSpeed;
         }
     }
@@ -115,16 +119,22 @@ public class Character : SceneObject
         {
             _invincibleTime -= Time.deltaTime;
             if (_invincibleTime <= 0)
+            {
                 damageScale = 1f;
+            }
         }
         if (_freezeTime > 0)
         {
             _freezeTime -= Time.deltaTime;
             if (_freezeTime <= 0)
+            {
                 Freezing(false);
+            }
         }
         if (!ignoreUpdate && !_dying && !_static)
+        {
             UpdateBehaviour();
+        }
         // 限制在可活动范围内
         Vector3 p = transform.position;
         p.x = Mathf.Clamp(p.x, moveRange.xMin, moveRange.xMax);
@@ -140,10 +150,14 @@ public class Character : SceneObject
     public virtual bool TakeDamage(float damage, int attackType = 0)
     {
         if (_dying)
+        {
             return false;
+        }
         damage *= DataManager.GetAttackDefenceFactor(attackType, defenceType) * damageScale;
         if (damage <= 0)
+        {
             return false;
+        }
         life -= damage;
         ShowDamage(damage, attackType);
         AudioManager.PlaySound(hitSound, 0.1f);
@@ -182,7 +196,9 @@ public class Character : SceneObject
     protected void UpdateLifeBar()
     {
         if (lifeBar != null)
+        {
             lifeBar.SetLife(lifeMax > 0 ? life / lifeMax : 0);
+        }
     }
 
     /// <summary>
@@ -192,21 +208,31 @@ public class Character : SceneObject
     public virtual void Die()
     {
         if (_dying)
+        {
             return;
+        }
         _dying = true;
         life = 0;
         AudioManager.PlaySound(dieSound, 0.1f);
         foreach (LootUnit unit in lootUnits)
         {
             if (unit.lootObj != null && unit.lootCount > 0)
+            {
                 StartCoroutine(LootObj(unit, transform.position));
+            }
         }
         if (BattleScene.Instance != null)
+        {
             BattleScene.Instance.EventBus.Raise(EventBus.EventType.Die, this);
+        }
         if (animator != null)
+        {
             animator.SetBool("dying", true);
+        }
         else
+        {
             OnDead();
+        }
     }
 
     /// <summary>
@@ -215,11 +241,17 @@ public class Character : SceneObject
     public virtual void OnDead()
     {
         foreach (string path in new List<string>(_extraPrefabs.Keys))
+        {
             DestroyExtraPrefab(path);
+        }
         if (pool != null)
+        {
             pool.Return(gameObject);
+        }
         else
+        {
             gameObject.SetActive(false);
+        }
     }
 
     protected IEnumerator LootObj(LootUnit lootUnit, Vector3 pos)
@@ -244,9 +276,13 @@ public class Character : SceneObject
     public virtual bool Freeze(float duration)
     {
         if (_dying || duration <= 0)
+        {
             return false;
+        }
         if (!Freezed)
+        {
             Freezing(true);
+        }
         _freezeTime = Mathf.Max(_freezeTime, duration);
         return true;
     }
@@ -257,7 +293,9 @@ public class Character : SceneObject
     public virtual void Freezing(bool state)
     {
         if (animator != null)
+        {
             animator.speed = state ? freezeTimeScale : 1;
+        }
     }
 
     /// <summary>
@@ -266,9 +304,13 @@ public class Character : SceneObject
     public virtual void Knockback(float dist)
     {
         if (_dying || _static || dist == 0)
+        {
             return;
+        }
         if (_flipped)
+        {
             dist = -dist;
+        }
         StartCoroutine(Push(dist * knockDistanceScale));
     }
 
@@ -295,22 +337,30 @@ public class Character : SceneObject
     {
         _static = true;
         if (animator != null)
+        {
             animator.speed = 0;
+        }
     }
 
     public virtual void SetUnStatic()
     {
         _static = false;
         if (animator != null)
+        {
             animator.speed = Freezed ? freezeTimeScale : 1;
+        }
     }
 
     public virtual void UpdateFlipping(Vector3 moveDir)
     {
         if (moveDir.x < 0)
+        {
             Flipped = true;
+        }
         else if (moveDir.x > 0)
+        {
             Flipped = false;
+        }
     }
 
     /// <summary>
@@ -345,7 +395,9 @@ public class Character : SceneObject
     private IEnumerator ExtraPrefab(string prefabPath, Vector3 pos, float delayTime, float lastTime, Transform parent, Action callback)
     {
         if (delayTime > 0)
+        {
             yield return new WaitForSeconds(delayTime);
+        }
         GameObject go;
         if (!_extraPrefabs.TryGetValue(prefabPath, out go))
         {
@@ -360,7 +412,9 @@ public class Character : SceneObject
             DestroyExtraPrefab(prefabPath);
         }
         if (callback != null)
+        {
             callback();
+        }
     }
 
     public void DestroyExtraPrefab(string prefabPath)

@@ -16,10 +16,14 @@ public class CharacterSpawner : MonoBehaviour
     {
         BattleScene scene = BattleScene.Instance;
         if (_spawned >= data.Count || scene.isComplete || scene.hero.transform.position.x < data.TriggerX)
+        {
             return;
+        }
         _timer -= Time.deltaTime;
         if (_timer > 0)
+        {
             return;
+        }
         _timer = data.Interval;
         _spawned++;
         GameObject go = PoolManager.Instance.BorrowResource(data.PrefabPath);

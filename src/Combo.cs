@@ -23,7 +23,9 @@ public class Combo : MonoBehaviour
     void Update()
     {
         if (_timer <= 0)
+        {
             return;
+        }
         _timer -= Time.deltaTime;
         if (_timer <= 0)
         {

@@ -26,12 +26,16 @@ public class DamageBody : SceneObject
     protected void OnAttack()
     {
         if (damageRange.x <= 0 && damageRange.y <= 0)
+        {
             return;
+        }
         foreach (Character c in BattleScene.Instance.GetEnemies())
         {
             Vector3 d = c.transform.position - transform.position;
             if (!c.Dying && Mathf.Abs(d.x) <= damageRange.x && Mathf.Abs(d.y) <= damageRange.y)
+            {
                 OnDamage(c);
+            }
         }
     }
 
@@ -42,7 +46,9 @@ public class DamageBody : SceneObject
     {
         bool friend = this is ZombieBullet ? target is Zombie : (target is Hero || target is Mech);
         if (friend || target.Dying)
+        {
             return;
+        }
         if (target.TakeDamage(damage, attackType))
         {
             AudioManager.PlaySound(hitSound, 0.1f);
@@ -54,8 +60,12 @@ public class DamageBody : SceneObject
     protected void OnMyDestroy()
     {
         if (pool != null)
+        {
             pool.Return(gameObject);
+        }
         else
+        {
             Destroy(gameObject);
+        }
     }
 }

@@ -20,14 +20,22 @@ public class DaoButton : MonoBehaviour
             _timer = swingTime;
         }
         if (styles == 0)
+        {
             return;
+        }
         _timer -= Time.deltaTime;
         if (_timer > 0)
+        {
             return;
+        }
         if (SimInput.GetAxis("Fire") > 0)
+        {
             styles = styles % 6 + 1;
+        }
         else
+        {
             ResetDao();
+        }
     }
 
     public void ResetDao()

@@ -110,7 +110,9 @@ public static class DataManager
         foreach (LevelSpawnerData data in Load(ref _levelSpawners, "LevelSpawners").Objects)
         {
             if (data.LevelId == levelId)
+            {
                 list.Add(data);
+            }
         }
         return new DataTable<LevelSpawnerData>(list);
     }
@@ -123,7 +125,9 @@ public static class DataManager
         foreach (AttackDefenceData data in Load(ref _attackDefence, "AttackDefence").Objects)
         {
             if (data.AttackType == attackType && data.DefenceType == defenceType)
+            {
                 return data.Factor;
+            }
         }
         return 1f;
     }

@@ -48,7 +48,9 @@ public class DataTable<T> where T : class, new()
         List<List<string>> rows = ReadRows(csv);
         List<T> objects = new List<T>();
         if (rows.Count == 0)
+        {
             return new DataTable<T>(objects);
+        }
 
         // 表头对应的字段，没有同名字段的列忽略
         List<string> header = rows[0];
@@ -65,7 +67,9 @@ public class DataTable<T> where T : class, new()
             for (int i = 0; i < fields.Length && i < cells.Count; i++)
             {
                 if (fields[i] != null)
+                {
                     fields[i].SetValue(obj, ParseValue(fields[i].FieldType, cells[i]));
+                }
             }
             objects.Add(obj);
         }
@@ -75,18 +79,30 @@ public class DataTable<T> where T : class, new()
     private static object ParseValue(Type type, string cell)
     {
         if (type == typeof(string))
+        {
             return cell;
+        }
         if (type == typeof(GameObject))
+        {
             return string.IsNullOrEmpty(cell) ? null : Resources.Load(cell) as GameObject;
+        }
         // 空的数值格子取默认值
         if (string.IsNullOrEmpty(cell))
+        {
             return Activator.CreateInstance(type);
+        }
         if (type == typeof(int))
+        {
             return int.Parse(cell, CultureInfo.InvariantCulture);
+        }
         if (type == typeof(float))
+        {
             return float.Parse(cell, CultureInfo.InvariantCulture);
+        }
         if (type == typeof(bool))
+        {
             return cell.Trim().ToLower() == "true" || cell.Trim() == "1";
+        }
         throw new NotSupportedException("DataTable: unsupported field type " + type.Name);
     }
 
@@ -103,12 +119,18 @@ public class DataTable<T> where T : class, new()
             if (quoted)
             {
                 if (c == '"')
+                {
                     quoted = false;
+                }
                 else
+                {
                     cell.Append(c);
+                }
             }
             else if (c == '"')
+            {
                 quoted = true;
+            }
             else if (c == ',')
             {
                 row.Add(cell.ToString());
@@ -120,7 +142,9 @@ public class DataTable<T> where T : class, new()
                 row = new List<string>();
             }
             else if (c != '\r')
+            {
                 cell.Append(c);
+            }
         }
         EndRow(rows, row, cell);
         return rows;
@@ -131,6 +155,8 @@ public class DataTable<T> where T : class, new()
         row.Add(cell.ToString());
         cell.Length = 0;
         if (row.Count > 1 || row[0].Length > 0)
+        {
             rows.Add(row);
+        }
     }
 }

@@ -15,6 +15,8 @@ public class EventBus
     public void Raise(EventType type, object param)
     {
         if (listeners != null)
+        {
             listeners(type, param);
+        }
     }
 }

@@ -36,7 +36,9 @@ public static class FightingControler
         foreach (BattleWeapon weapon in data.Weapons)
         {
             if (weapon != null && weapon.WeaponId != 0)
+            {
                 fighting += DataManager.Weapons.GetObject(weapon.WeaponId).Damage;
+            }
         }
         return (int)fighting;
     }

@@ -21,7 +21,9 @@ public class GameObjectPool
     {
         GameObject go = null;
         while (go == null && _free.Count > 0)
+        {
             go = _free.Pop();
+        }
         if (go == null)
         {
             go = (GameObject)Object.Instantiate(_resource);
@@ -35,6 +37,8 @@ public class GameObjectPool
     {
         go.SetActive(false);
         if (!_free.Contains(go))
+        {
             _free.Push(go);
+        }
     }
 }

@@ -19,9 +19,13 @@ public class GameRunningData
             if (_instance == null)
             {
                 if (PlayerPrefs.HasKey(SaveKey))
+                {
                     _instance = JsonSerializer.Deserialize<GameRunningData>(PlayerPrefs.GetString(SaveKey), JsonOptions);
+                }
                 else
+                {
                     _instance = NewPlayer();
+                }
             }
             return _instance;
         }
@@ -113,13 +117,21 @@ public class GameRunningData
     {
         object v = value;
         if (v is int)
+        {
             PlayerPrefs.SetInt(key, (int)v);
+        }
         else if (v is bool)
+        {
             PlayerPrefs.SetInt(key, (bool)v ? 1 : 0);
+        }
         else if (v is float)
+        {
             PlayerPrefs.SetFloat(key, (float)v);
+        }
         else
+        {
             PlayerPrefs.SetString(key, v.ToString());
+        }
         PlayerPrefs.Save();
     }
 
@@ -129,16 +141,26 @@ public class GameRunningData
     public static T LoadData<T>(string key, T defaultValue)
     {
         if (!PlayerPrefs.HasKey(key))
+        {
             return defaultValue;
+        }
         object v;
         if (typeof(T) == typeof(int))
+        {
             v = PlayerPrefs.GetInt(key);
+        }
         else if (typeof(T) == typeof(bool))
+        {
             v = PlayerPrefs.GetInt(key) == 1;
+        }
         else if (typeof(T) == typeof(float))
+        {
             v = PlayerPrefs.GetFloat(key);
+        }
         else
+        {
             v = PlayerPrefs.GetString(key);
+        }
         return (T)v;
     }
 

@@ -28,7 +28,9 @@ public class GiftUIControl : MonoBehaviour
         {
             gameObject.SetActive(false);
             if (onFail != null)
+            {
                 onFail();
+            }
         };
         buyButton.onClick.Clear();
         Util.AddEventDelegate(buyButton.onClick, () => PGIAPManager.sharedInstance.Buy(pack, () =>
@@ -37,7 +39,9 @@ public class GiftUIControl : MonoBehaviour
             grant();
             GameRunningData.Save();
             if (onSuccess != null)
+            {
                 onSuccess();
+            }
         }, fail));
         closeButton.onClick.Clear();
         Util.AddEventDelegate(closeButton.onClick, () => fail());

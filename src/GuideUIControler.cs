@@ -20,7 +20,9 @@ public class GuideUIControler : MonoBehaviour
     public bool StartGuideZoneByID(int zoneId)
     {
         if (GameRunningData.Instance.FinishedGuideZoneID.Contains(zoneId))
+        {
             return false;
+        }
         GameRunningData.Instance.FinishedGuideZoneID.Add(zoneId);
         GameRunningData.Save();
         gameObject.SetActive(true);
@@ -34,6 +36,8 @@ public class GuideUIControler : MonoBehaviour
     {
         _timer -= Time.unscaledDeltaTime;
         if (_timer <= 0)
+        {
             gameObject.SetActive(false);
+        }
     }
 }

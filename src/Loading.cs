@@ -11,7 +11,9 @@ public class Loading
         get
         {
             if (_instance == null)
+            {
                 _instance = new Loading();
+            }
             return _instance;
         }
     }

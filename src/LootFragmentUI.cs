@@ -22,6 +22,8 @@ public class LootFragmentUI : MonoBehaviour
     {
         label.gameObject.SetActive(count > 0);
         if (count > 0)
+        {
             label.text = FragmentUtils.GetFragmentName(type, fragmentId) + " x" + count;
+        }
     }
 }

@@ -49,9 +49,13 @@ public class Mech : Character
         {
             Vector3 d = enemy.transform.position - transform.position;
             if (Flipped)
+            {
                 d.x = -d.x;
+            }
             if (!enemy.Dying && d.x >= 0 && d.x <= mainBatteryRange.x && Mathf.Abs(d.y) <= mainBatteryRange.y)
+            {
                 enemy.TakeDamage(mainBatteryDamage * (1f + BattleScene.Instance.FightingBuff));
+            }
         }
     }
 

@@ -41,18 +41,26 @@ public class MechControl : MonoBehaviour
     public void OnClick()
     {
         if (_locked || BattleScene.Instance.isComplete)
+        {
             return;
+        }
         if (_mech == null)
+        {
             GetIn();
+        }
         else
+        {
             GetOut();
+        }
     }
 
     private void GetIn()
     {
         hero = BattleScene.Instance.hero;
         if (hero.Dying)
+        {
             return;
+        }
         GameObject go = PoolManager.Instance.BorrowResource(mechData.PrefabPath);
         _mech = go.GetComponent<Mech>();
         _mech.transform.position = hero.transform.position;

@@ -22,7 +22,9 @@ public class PanelWeaponControler : MonoBehaviour
     {
         selWeaponId = weaponId;
         if (callback != null)
+        {
             callback();
+        }
     }
 
     /// <summary>

@@ -19,6 +19,8 @@ public class PlayOnceAnimation : MonoBehaviour
     {
         _timer -= Time.deltaTime;
         if (_timer <= 0 && pool != null)
+        {
             pool.Return(gameObject);
+        }
     }
 }

@@ -30,7 +30,9 @@ public class PoolManager
         get
         {
             if (_instance == null)
+            {
                 _instance = new PoolManager();
+            }
             return _instance;
         }
     }

@@ -9,11 +9,17 @@ public class QuestObjective_Boss : QuestObjective
     {
         Zombie zombie = param as Zombie;
         if (isFinished || type != EventBus.EventType.Die || zombie == null || zombie.defenceType != 4)
+        {
             return;
+        }
         if (zombieId != 0 && zombieId != zombie.id)
+        {
             return;
+        }
         counter++;
         if (counter >= target)
+        {
             isFinished = true;
+        }
     }
 }

@@ -8,6 +8,8 @@ public class QuestObjective_Escape : QuestObjective
     {
         BattleScene scene = BattleScene.Instance;
         if (!isFinished && !scene.hero.Dying && scene.IsHeroArriveBorder())
+        {
             scene.ShowPlane(scene.hero.moveRange.xMax - 2f, false);
+        }
     }
 }

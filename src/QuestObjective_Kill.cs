@@ -16,9 +16,13 @@ public class QuestObjective_Kill : QuestObjective
     {
         Zombie zombie = param as Zombie;
         if (isFinished || type != EventBus.EventType.Die || zombie == null)
+        {
             return;
+        }
         if (zombieId != 0 && Util.GetOriginalID(zombie.id) != zombieId)
+        {
             return;
+        }
         counter++;
         if (counter >= target)
         {

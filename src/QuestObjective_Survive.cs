@@ -8,9 +8,13 @@ public class QuestObjective_Survive : QuestObjective
     void Update()
     {
         if (isFinished || BattleScene.Instance.hero.Dying)
+        {
             return;
+        }
         counter += Time.deltaTime;
         if (counter >= target)
+        {
             isFinished = true;
+        }
     }
 }

@@ -35,7 +35,9 @@ public class ResurrectionFighter : MonoBehaviour
         transform.position += new Vector3(speed * Time.deltaTime, 0, 0);
         _timer -= Time.deltaTime;
         if (_timer > 0)
+        {
             return;
+        }
         if (_bombs > 0)
         {
             _bombs--;
@@ -54,7 +56,9 @@ public class ResurrectionFighter : MonoBehaviour
         foreach (Character enemy in BattleScene.Instance.GetEnemies())
         {
             if (!enemy.Dying && Mathf.Abs(enemy.transform.position.x - cx) <= viewHalfWidth)
+            {
                 enemy.TakeDamage(_damage);
+            }
         }
     }
 }

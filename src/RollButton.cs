@@ -30,7 +30,9 @@ public class RollButton : MonoBehaviour
     void Update()
     {
         if (_coolDown <= 0)
+        {
             return;
+        }
         _coolDown -= Time.deltaTime;
         cooldownMask.value = Mathf.Max(0, _coolDown) / _coolDownTime;
     }

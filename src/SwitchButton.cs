@@ -15,9 +15,13 @@ public class SwitchButton : MonoBehaviour
         {
             BattleWeapon w = i < hero.weapons.Length ? hero.weapons[i] : null;
             if (w == null || w.WeaponId == 0)
+            {
                 slots[i].Clear();
+            }
             else
+            {
                 slots[i].AttackWeapon(w.WeaponId);
+            }
         }
     }
 
@@ -35,6 +39,8 @@ public class SwitchButton : MonoBehaviour
         float axis = SimInput.GetAxis("Change Weapon");
         Hero hero = BattleScene.Instance.GetHero();
         if (axis != 0 && hero != null && hero.weaponIndex == (int)axis)
+        {
             SimInput.SetAxis("Change Weapon", 0);
+        }
     }
 }

@@ -19,7 +19,9 @@ public static class TransformExtensions
             bool on = child.name == childName;
             child.gameObject.SetActive(on);
             if (on)
+            {
                 active = child;
+            }
         }
         return active;
     }
@@ -32,7 +34,9 @@ public static class TransformExtensions
             Transform child = parent.GetChild(i);
             child.gameObject.SetActive(i == childIndex);
             if (i == childIndex)
+            {
                 active = child;
+            }
         }
         return active;
     }
@@ -40,7 +44,9 @@ public static class TransformExtensions
     public static void SetAllChildActive(this Transform parent)
     {
         for (int i = 0; i < parent.childCount; i++)
+        {
             parent.GetChild(i).gameObject.SetActive(true);
+        }
     }
 
     public static void DestroyAllChild(this Transform parent)

@@ -41,7 +41,9 @@ public static class Util
             foreach (WeaponData data in DataManager.Weapons.Objects)
             {
                 if (GetOriginalID(data.Id) == originalId)
+                {
                     max = Math.Max(max, GetLevel(data.Id));
+                }
             }
         }
         else
@@ -49,7 +51,9 @@ public static class Util
             foreach (HeroData data in DataManager.Heroes.Objects)
             {
                 if (GetOriginalID(data.Id) == originalId)
+                {
                     max = Math.Max(max, GetLevel(data.Id));
+                }
             }
         }
         return max;
@@ -64,7 +68,9 @@ public static class Util
         Dictionary<int, int> upgrades = isWeapon ? GameRunningData.Instance.WeaponsUpgradesFlag : GameRunningData.Instance.HerosUpgradesFlag;
         int currId;
         if (upgrades.TryGetValue(GetOriginalID(id), out currId))
+        {
             return currId;
+        }
         return id;
     }
 
@@ -81,7 +87,9 @@ public static class Util
     public static string[] GetStringArrayFromString(string s, char separator)
     {
         if (string.IsNullOrEmpty(s))
+        {
             return new string[0];
+        }
         return s.Split(separator);
     }
 
@@ -137,28 +145,40 @@ public static class Util
                 break;
             case Item_Type.Weapon:
                 if (!data.WeaponsBuyFlag.Contains(GetOriginalID(id)))
+                {
                     data.WeaponsBuyFlag.Add(GetOriginalID(id));
+                }
                 break;
             case Item_Type.Character:
                 if (!data.CharactersBuyFlag.Contains(GetOriginalID(id)))
+                {
                     data.CharactersBuyFlag.Add(GetOriginalID(id));
+                }
                 break;
             case Item_Type.WeaponFragment:
                 // 武器零件一次一个
                 for (int i = 0; i < count; i++)
+                {
                     FragmentUtils.AddFragment(Fragment_Type.Weapon, id, 1);
+                }
                 break;
             case Item_Type.CharacterFragment:
                 if (count != 0 && id != 0)
+                {
                     FragmentUtils.AddFragment(Fragment_Type.Hero, id, (int)count);
+                }
                 break;
             case Item_Type.MechFragment:
                 if (count != 0 && id != 0)
+                {
                     FragmentUtils.AddFragment(Fragment_Type.Mech, id, (int)count);
+                }
                 break;
         }
         if (save)
+        {
             GameRunningData.Save();
+        }
     }
 
     /// <summary>
@@ -203,7 +223,9 @@ public static class Util
     public static string GetTJLDegree(int levelId)
     {
         if (levelId <= 50)
+        {
             return string.Empty;
+        }
         return TJLDegrees[Math.Min((levelId - 51) / 10, TJLDegrees.Length - 1)];
     }
 

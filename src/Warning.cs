@@ -19,9 +19,13 @@ public class Warning : MonoBehaviour
     void Update()
     {
         if (_timer <= 0)
+        {
             return;
+        }
         _timer -= Time.deltaTime;
         if (_timer <= 0)
+        {
             banner.SetActive(false);
+        }
     }
 }

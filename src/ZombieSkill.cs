@@ -30,19 +30,27 @@ public class ZombieSkill : MonoBehaviour
     void Update()
     {
         if (zombie == null || zombie.Dying)
+        {
             return;
+        }
         if (_casting)
         {
             _castTimer -= Time.deltaTime;
             if (_castTimer <= 0)
+            {
                 OnFinishCasting();
+            }
             return;
         }
         if (interval <= 0 || zombie.castingSkill != null || zombie.attackMode != ZombieAttackMode.Attacking)
+        {
             return;
+        }
         _timer -= Time.deltaTime;
         if (_timer <= 0)
+        {
             Cast();
+        }
     }
 
     public void Cast()
@@ -58,7 +66,9 @@ public class ZombieSkill : MonoBehaviour
     {
         zombie.OnFinishSkill();
         if (!_casting)
+        {
             return;
+        }
         _casting = false;
         foreach (ComboZombieSkill combo in _ComboZombieSkill)
         {
