@@ -116,6 +116,8 @@ public class Session
                     menu.Print(output);
                 else if (battle.ui.pausePanel.gameObject.activeSelf)
                     output.WriteLine("  paused: " + battle.ui.pausePanel._questUI.objectiveLabel.text);
+                else if (battle.dialog.buyGemsDialog.activeSelf)
+                    output.WriteLine("  buy-gems dialog: " + battle.dialog.buyGemsLabel.text);
             }
             else if (parts[0] == "tap" || parts[0] == "touch")
             {

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class ActionTests : BattleTestBase
+public class ActionTests : GameTestBase
 {
     /// <summary>
     /// Level 1 with one zombie kept (tough, so it survives the blows) and the rest sent away.
@@ -54,7 +54,6 @@ public class ActionTests : BattleTestBase
         Assert.Equal(6, top);
         h.Play("1 Fire=-1");
         Assert.Equal((int)WeaponType.Gun, Current.WeaponType);
-        h.AssertNoErrors();
     }
 
     private static Zombie Stunned(Harness h)
@@ -85,7 +84,6 @@ public class ActionTests : BattleTestBase
         // ten times the gun's damage over its cooldown
         Assert.True(z.Dying);
         Assert.True(Hero.TakeDamage(100));
-        h.AssertNoErrors();
     }
 
     [Fact]
@@ -122,7 +120,6 @@ public class ActionTests : BattleTestBase
         Assert.False(box.isTrigger);
         // rolled through with the knife: roll damage of 100 per hero level, give or take 10%
         Assert.InRange(10000 - z.life, 90f, 110f);
-        h.AssertNoErrors();
     }
 
     [Fact]
@@ -145,7 +142,6 @@ public class ActionTests : BattleTestBase
         Assert.Equal(HeroState.KnockBacking, Hero.heroState);
         h.Play("2");
         Assert.Equal(HeroState.Other, Hero.heroState);
-        h.AssertNoErrors();
     }
 
     [Fact]
@@ -170,7 +166,6 @@ public class ActionTests : BattleTestBase
         Assert.True(GiftUIControl.Instance.gameObject.activeSelf);
         h.Play("click GiftBuy");
         Assert.Equal(0, GameRunningData.Instance.GrenadesCount);
-        h.AssertNoErrors();
     }
 
     [Fact]
@@ -215,7 +210,6 @@ public class ActionTests : BattleTestBase
         h.Play("15", "1 Fire=-1", "2");
         Assert.Equal(0, Hero.weapons[0].Ammo);
         Assert.True(DialogUIControl.Instance.buyGemsDialog.activeSelf);
-        h.AssertNoErrors();
 
         Harness story = new Harness();
         story.Battle(0, "40");
@@ -226,7 +220,6 @@ public class ActionTests : BattleTestBase
         Assert.Equal(30, Hero.weapons[0].Ammo);
         Assert.Equal(5 - 1, Hero.weapons[1].Ammo);
         Assert.Equal(1000, GameRunningData.Instance.GoldSize);
-        story.AssertNoErrors();
     }
 
     [Fact]
@@ -255,7 +248,6 @@ public class ActionTests : BattleTestBase
         // slot 3 holds no weapon: tapping it changes nothing
         h.Play("click Slot3", "2");
         Assert.Equal(2, Hero.weaponIndex);
-        h.AssertNoErrors();
     }
 
     [Fact]
@@ -276,7 +268,6 @@ public class ActionTests : BattleTestBase
         h.Play("click ResumeButton");
         Assert.Equal(1f, Time.timeScale);
         Assert.False(w.ui.pausePanel.gameObject.activeSelf);
-        h.AssertNoErrors();
     }
 
     [Fact]
@@ -310,6 +301,5 @@ public class ActionTests : BattleTestBase
         Hero.life = 1;
         Hero.TakeDamage(0.1f);
         Assert.True(blood.Cast<Transform>().Count(t => t.gameObject.activeSelf) >= 3);
-        h.AssertNoErrors();
     }
 }

@@ -5,7 +5,7 @@ using DataDict;
 using UnityEngine;
 using Xunit;
 
-public class BattleFlowTests : BattleTestBase
+public class BattleFlowTests : GameTestBase
 {
     private static int Count(string name)
     {
@@ -37,7 +37,6 @@ public class BattleFlowTests : BattleTestBase
         guard.TakeDamage(10, 2);
         Assert.Equal(ZombieAttackMode.Attacking, guard.attackMode);
         Assert.Equal(0, guard.transform.GetComponentsInChildren<Transform>().Count(t => t.name == "ZombieSleep"));
-        h.AssertNoErrors();
     }
 
     [Fact]
@@ -50,11 +49,13 @@ public class BattleFlowTests : BattleTestBase
         foreach (Zombie z in Zombies.Where(z => z != spitter))
             z.transform.position = new Vector3(-40, 0, 0);
         Place(spitter, 4);
-        h.Play("45");
-        Assert.True(Count("ZombieBullet1") > 0 || Hero.life < Hero.lifeMax);
-        h.Play("45");
+        h.Play("20");
+        Assert.Equal(1, Count("ZombieBullet1"));
+        Assert.Equal(Hero.lifeMax, Hero.life);
+        h.Play("25");
+        Assert.Equal(0, Count("ZombieBullet1"));
         Assert.True(Hero.life < Hero.lifeMax);
-        h.AssertNoErrors();
+        Assert.Equal(4f, spitter.transform.position.x - Hero.transform.position.x, 2);
     }
 
     [Fact]
@@ -84,7 +85,6 @@ public class BattleFlowTests : BattleTestBase
         Assert.True(Count("Gold") >= 1);
         h.Play("20");
         Assert.False(z1.gameObject.activeSelf);
-        h.AssertNoErrors();
     }
 
     [Fact]
@@ -122,7 +122,6 @@ public class BattleFlowTests : BattleTestBase
         BattleScene.Instance.GetGoldInScreen();
         h.Play("30");
         Assert.Equal(gold + nearGold + DataManager.Zombies.GetObject(far.id).Gold, GameRunningData.Instance.GoldSize);
-        h.AssertNoErrors();
     }
 
     [Fact]
@@ -153,7 +152,6 @@ public class BattleFlowTests : BattleTestBase
         h.Play("5");
         Assert.True(BattleScene.Instance.quest.isFinished);
         Assert.True(w.plane.activeSelf);
-        h.AssertNoErrors();
     }
 
     [Fact]
@@ -176,7 +174,6 @@ public class BattleFlowTests : BattleTestBase
         Assert.True(left.Dying || !left.gameObject.activeSelf);
         Assert.True(w.stats.gameObject.activeSelf);
         Assert.True(GameRunningData.Instance.LastResult);
-        h.AssertNoErrors();
     }
 
     [Fact]
@@ -198,7 +195,6 @@ public class BattleFlowTests : BattleTestBase
         Assert.True(BattleScene.Instance.quest.isFinished);
         Assert.True(minion.Dying || !minion.gameObject.activeSelf);
         Assert.True(w.plane.activeSelf);
-        h.AssertNoErrors();
     }
 
     [Fact]
@@ -265,7 +261,6 @@ public class BattleFlowTests : BattleTestBase
         BattleWorld again = WinLevelOne(h);
         Assert.Equal(gems, GameRunningData.Instance.GemSize);
         Assert.True(GameRunningData.Instance.GoldSize > gold);
-        h.AssertNoErrors();
     }
 
     [Fact]
@@ -287,14 +282,16 @@ public class BattleFlowTests : BattleTestBase
         Assert.True(lose.recommend.activeSelf);
         Transform price = lose.recommend.transform.Find("Price");
         UILabel shown = price.GetComponentsInChildren<UILabel>().Single();
-        int gold = GameRunningData.Instance.GoldSize;
+        // the shotgun, still locked on level 1: its unlock gold, a fifth off
+        Assert.Equal("Gold", shown.name);
+        Assert.Equal("960", shown.text);
         int gems = GameRunningData.Instance.GemSize;
         h.Play("240", "click Buy");
-        Assert.True(GameRunningData.Instance.GoldSize == gold - int.Parse(shown.text) || GameRunningData.Instance.GemSize == gems - int.Parse(shown.text));
-        Assert.True(GameRunningData.Instance.BuyWeaponID > 0 || GameRunningData.Instance.BuyHeroID > 0);
+        Assert.Equal(1000 - 960, GameRunningData.Instance.GoldSize);
+        Assert.Equal(gems, GameRunningData.Instance.GemSize);
+        Assert.Equal(6, GameRunningData.Instance.BuyWeaponID);
         // no level cleared yet: back to the main menu
         Assert.Equal("MainMenu", EngineHost.RequestedScene);
-        h.AssertNoErrors();
     }
 
     [Fact]
@@ -322,6 +319,5 @@ public class BattleFlowTests : BattleTestBase
         Assert.Equal(Hero.lifeMax, Hero.life);
         Assert.False(BattleUIController.Instance.pausePanel.gameObject.activeSelf);
         Assert.False(GiftUIControl.Instance.gameObject.activeSelf);
-        h.AssertNoErrors();
     }
 }

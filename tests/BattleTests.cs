@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class BattleTests : BattleTestBase
+public class BattleTests : GameTestBase
 {
     /// <summary>
     /// Puts the live zombies in a row in front of the hero.
@@ -45,7 +45,6 @@ public class BattleTests : BattleTestBase
         // the level's guide zone (2 for a new player) starts once and keeps the guide layer up
         Assert.Contains(2, GameRunningData.Instance.FinishedGuideZoneID);
         Assert.True(s.m_PanelGuide.activeSelf);
-        h.AssertNoErrors();
     }
 
     [Fact]
@@ -74,7 +73,6 @@ public class BattleTests : BattleTestBase
         Transform back = EngineHost.Find("Street").transform.Find("street1");
         Assert.Equal(cam.position.x * 0.5f, back.localPosition.x, 3);
         Assert.True(back.childCount > 3);
-        h.AssertNoErrors();
     }
 
     [Fact]
@@ -113,7 +111,6 @@ public class BattleTests : BattleTestBase
         Assert.Equal(30, Hero.weapons[0].Ammo);
         Assert.Equal(3, Hero.weapons[0].AmmoBox);
         Assert.Equal(bladeAmmo, blade.Ammo);
-        h.AssertNoErrors();
     }
 
     [Fact]
@@ -140,7 +137,6 @@ public class BattleTests : BattleTestBase
         Assert.Equal(life1 - d1, z[1].life, 1);
         Assert.Equal(1, BattleScene.Instance._hitCounter);
         Assert.Single(EngineHost.SceneObjects(), o => o.name == "Line1" && o.activeSelf);
-        h.AssertNoErrors();
     }
 
     [Fact]
@@ -155,6 +151,5 @@ public class BattleTests : BattleTestBase
         Assert.Equal(Zombies.Length, EngineHost.SceneObjects().Count(o => o.name == "Beam1" && o.activeSelf));
         h.Play("20", "1 Change_Weapon=2", "10", "1 Fire=-1");
         Assert.Equal(3, BattleScene.Instance.enemiesRoot.GetComponentsInChildren<Bullet>().Length);
-        h.AssertNoErrors();
     }
 }

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class FeatureTests : BattleTestBase
+public class FeatureTests : GameTestBase
 {
     private static int Count(Transform root, string name)
     {
@@ -69,7 +69,6 @@ public class FeatureTests : BattleTestBase
         h.Play("20");
         Assert.False(Hero.outMechIng);
         Assert.False(Hero.GetComponent<BoxCollider2D>().isTrigger);
-        h.AssertNoErrors();
     }
 
     [Fact]
@@ -93,7 +92,6 @@ public class FeatureTests : BattleTestBase
         Assert.Equal(1000 - 200, z.life, 0);
         h.Play("150");
         Assert.False(trap.gameObject.activeSelf);
-        h.AssertNoErrors();
     }
 
     [Fact]
@@ -113,7 +111,6 @@ public class FeatureTests : BattleTestBase
         Assert.Equal(80f, soldier.life, 1);
         h.Play("5");
         Assert.Equal(2, BattleScene.Instance.enemiesRoot.GetComponentsInChildren<Loot_Gold>().Count(l => l.value == 10));
-        h.AssertNoErrors();
     }
 
     [Fact]
@@ -133,7 +130,6 @@ public class FeatureTests : BattleTestBase
         Assert.True(Mathf.Abs(nurse.transform.position.x - Hero.transform.position.x) > dist + 1f);
         h.Play("40");
         Assert.NotSame(runAway, nurse.castingSkill);
-        h.AssertNoErrors();
     }
 
     [Fact]
@@ -148,7 +144,6 @@ public class FeatureTests : BattleTestBase
         butcher.TakeDamage(10000, 2);
         h.Play("20");
         Assert.Equal(life - Hero.lifeMax * 0.1f * (1 - 5 * 0.06f / (1 + 5 * 0.06f)), Hero.life, 0);
-        h.AssertNoErrors();
     }
 
     [Fact]
@@ -157,14 +152,11 @@ public class FeatureTests : BattleTestBase
         Harness h = new Harness();
         h.Battle(2, "20", "220 Horizontal=1", "5");
         ZombieMech zm = Harness.Enemies<ZombieMech>().Single();
-        Assert.IsAssignableFrom<ZombieUncle>(zm);
-        Place(zm, 2f);
-        h.Play("10");
+        // the hero right beside it does not wake it (being hit does, as the guard's test shows)
+        Place(zm, 1f);
+        h.Play("60");
         Assert.Equal(ZombieAttackMode.Passive, zm.attackMode);
         Assert.Equal(1, Count(zm.transform, "ZombieSleep"));
-        zm.TakeDamage(10, 2);
-        Assert.Equal(ZombieAttackMode.Attacking, zm.attackMode);
-        Assert.Equal(0, Count(zm.transform, "ZombieSleep"));
     }
 
     [Fact]
@@ -186,7 +178,6 @@ public class FeatureTests : BattleTestBase
         Vector3 at = Hero.transform.position;
         h.Play("10 Horizontal=1");
         Assert.Equal(at, Hero.transform.position);
-        h.AssertNoErrors();
     }
 
     [Fact]
@@ -206,7 +197,7 @@ public class FeatureTests : BattleTestBase
             h.Play("20 Fire=-1");
         }
         Assert.True(z.Dying);
-        Assert.True(z.life > 0 || Count(z.transform, "HeadBoom") == 1);
+        Assert.Equal(1, Count(z.transform, "HeadBoom"));
 
         Harness three = new Harness();
         GameRunningData.Instance.LevelHeroId = 3;
@@ -250,7 +241,6 @@ public class FeatureTests : BattleTestBase
             Assert.False(Hero.TakeDamage(100));
             Assert.True(near.Dying);
             Assert.False(w.stats.gameObject.activeSelf);
-            h.AssertNoErrors();
         }
         finally
         {

@@ -1,5 +1,7 @@
 // Test harness: one fresh game start per test, driven through the example's session the way the
 // start command drives it; the engine stand-in is global, so tests run one at a time.
+using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -9,12 +11,15 @@ using Xunit;
 
 public class Harness
 {
+    private static List<Harness> made = new List<Harness>();
+
     public StringWriter log = new StringWriter();
     public Session session;
 
     public Harness()
     {
         session = new Session(log);
+        made.Add(this);
     }
 
     public BattleWorld Battle(int levelId, params string[] script)
@@ -35,11 +40,17 @@ public class Harness
     }
 
     /// <summary>
-    /// A run is only good when no script threw on the way.
+    /// A run is only good when no script threw on the way: checks every harness made since the
+    /// last check.
     /// </summary>
-    public void AssertNoErrors()
+    public static void AssertNoErrors()
     {
-        Assert.DoesNotContain(EngineHost.Log, l => l.StartsWith("[error]"));
+        List<Harness> runs = made;
+        made = new List<Harness>();
+        foreach (Harness h in runs)
+        {
+            Assert.DoesNotContain("[error]", h.Log);
+        }
     }
 
     public static T[] Enemies<T>() where T : Character
@@ -49,10 +60,16 @@ public class Harness
 }
 
 /// <summary>
-/// What the battle tests look at: the player's hero and the live zombies.
+/// What the game tests look at: the player's hero and the live zombies. Every test fails when a
+/// script logged an error on the way.
 /// </summary>
-public abstract class BattleTestBase
+public abstract class GameTestBase : IDisposable
 {
+    public void Dispose()
+    {
+        Harness.AssertNoErrors();
+    }
+
     protected static Hero Hero
     {
         get { return BattleScene.Instance.GetHero(); }

@@ -4,7 +4,7 @@ using DataDict;
 using UnityEngine;
 using Xunit;
 
-public class MenuTests
+public class MenuTests : GameTestBase
 {
     private Harness Menu()
     {
@@ -41,7 +41,6 @@ public class MenuTests
         Assert.Equal("5/5", t.progressText.text);
         Assert.True(t.girlSay.gameObject.activeSelf);
         Assert.Equal("一口气消灭了这么多，真厉害！", t.girlSay.text);
-        h.AssertNoErrors();
     }
 
     [Fact]
@@ -104,7 +103,6 @@ public class MenuTests
         h.Play("task", "click GOButton");
         Assert.True(PanelHeroControler.m_pIns.gameObject.activeInHierarchy);
         Assert.Equal(1, PanelHeroControler.selCharacterId);
-        h.AssertNoErrors();
     }
 
     [Fact]
@@ -127,7 +125,6 @@ public class MenuTests
         Assert.Contains(6, GameRunningData.Instance.WeaponsBuyFlag);
         Assert.Contains(60, GameRunningData.Instance.CharactersBuyFlag);
         Assert.Equal(new int[] { 1, 1, 1, 1 }, FragmentUtils.GetWeaponFragment(6));
-        h.AssertNoErrors();
     }
 
     private static Transform Row(DNADialog d, string name)
@@ -158,7 +155,6 @@ public class MenuTests
         Assert.Equal(100, GameRunningData.Instance.GemSize);
         h.Play("click CloseButton");
         Assert.False(d.gameObject.activeSelf);
-        h.AssertNoErrors();
     }
 
     [Fact]
@@ -184,7 +180,6 @@ public class MenuTests
         h.Play("gems 200", "click Build", "restart");
         Assert.Equal(0, GameRunningData.Instance.GemSize);
         Assert.Contains(60, GameRunningData.Instance.CharactersBuyFlag);
-        h.AssertNoErrors();
     }
 
     [Fact]
@@ -210,6 +205,5 @@ public class MenuTests
         h.Play("level 2503 3");
         Assert.True(level.maxFlag.activeSelf);
         Assert.False(level.level.gameObject.activeSelf);
-        h.AssertNoErrors();
     }
 }
