@@ -152,6 +152,10 @@ public class Session
         Hero hero = s.GetHero();
         if (hero != null && hero.weapons[hero.weaponIndex] != null)
             ammo = hero.weapons[hero.weaponIndex].WeaponId + ":" + hero.weapons[hero.weaponIndex].Ammo + "x" + hero.weapons[hero.weaponIndex].AmmoBox;
+        if (BattleUIController.Instance.AmmoText.gameObject.activeSelf)
+        {
+            ammo += " (" + BattleUIController.Instance.AmmoText.text + ")";
+        }
         int alive = 0;
         foreach (Character c in s.GetEnemies())
             if (!c.Dying)

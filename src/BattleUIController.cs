@@ -654,13 +654,12 @@ public class BattleUIController : MonoBehaviour
     {
         Hero _hero = BattleScene.Instance.GetHero();
         int AmmoCapacity = _hero.GetWeaponData(_hero.weaponIndex).AmmoCapacity;
-        int AmmoOwned = _hero.weapons[_hero.weaponIndex].Ammo;
-        int AmmoBox = _hero.weapons[_hero.weaponIndex].AmmoBox;
 
         AudioManager.PlaySound(AudioManager.changeWeaponAmmoSound, 0.1f);
 
         // The flag blocks gun fire until the 2.2 s reload effect's callback fills the magazine of
-        // the weapon that started the reload, uses up one of its boxes and saves.
+        // the weapon that started the reload, uses up one of its boxes, shows the ammo of the gun in
+        // hand and saves.
         _hero.changeWeaponAmmo = true;
         BattleWeapon weapon = _hero.weapons[_hero.weaponIndex];
         _hero.AddExtraPrefab(PoolManager.changeWeaponAmmoPrefab, new Vector3(0.06f, 4.37f), 0, 2.2f, _hero.transform, delegate ()
@@ -668,10 +667,7 @@ public class BattleUIController : MonoBehaviour
             _hero.changeWeaponAmmo = false;
             weapon.Ammo = AmmoCapacity;
             weapon.AmmoBox -= 1;
-
-            AmmoOwned = weapon.Ammo;
-            AmmoBox = weapon.AmmoBox;
-            AmmoText.text = AmmoOwned.ToString() + "/" + (AmmoCapacity * (AmmoBox - 1));
+            RefreshAmmotext();
 
             GameRunningData.SaveWeaponAmmo(weapon);
         });

@@ -268,6 +268,10 @@ public class ActionTests : GameTestBase
         h.Play("click ResumeButton");
         Assert.Equal(1f, Time.timeScale);
         Assert.False(w.ui.pausePanel.gameObject.activeSelf);
+        // a later pause shows the count reached since
+        Zombies[0].TakeDamage(1000, 2);
+        h.Play("1", "click PauseButton");
+        Assert.Equal("消灭僵尸 2/6", w.ui.pausePanel._questUI.objectiveLabel.text);
     }
 
     [Fact]

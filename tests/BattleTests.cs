@@ -79,6 +79,7 @@ public class BattleTests : GameTestBase
     public void BulletGunShootsReloadsAndPromptsForAmmo()
     {
         Harness h = new Harness();
+        GameRunningData.Instance.Weapons[2] = new BattleWeapon { WeaponId = 5 };
         // from the top of the street the shots still fly
         h.Battle(1, "10", "60 Vertical=1");
         LineUp(3f);
@@ -101,16 +102,18 @@ public class BattleTests : GameTestBase
         h.Play("10 Fire=-1");
         Assert.True(BattleUIController.Instance.buy_Ammo.activeSelf);
 
-        // the reload fills the gun that started it, though the blade is taken up meanwhile
+        // the reload fills the gun that started it, though the blade and then the shotgun are taken
+        // up meanwhile, and its end shows the shotgun's ammo
         BattleWeapon blade = Hero.weapons[1];
         int bladeAmmo = blade.Ammo;
         Hero.weapons[0].Ammo = 1;
         h.Play("10", "3 Fire=-1", "10");
         Assert.True(Hero.changeWeaponAmmo);
-        h.Play("1 Change_Weapon=1", "70");
+        h.Play("1 Change_Weapon=1", "20", "1 Change_Weapon=2", "50");
         Assert.Equal(30, Hero.weapons[0].Ammo);
         Assert.Equal(3, Hero.weapons[0].AmmoBox);
         Assert.Equal(bladeAmmo, blade.Ammo);
+        Assert.Equal("20/60", BattleUIController.Instance.AmmoText.text);
     }
 
     [Fact]
