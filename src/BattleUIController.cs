@@ -658,8 +658,8 @@ public class BattleUIController : MonoBehaviour
         AudioManager.PlaySound(AudioManager.changeWeaponAmmoSound, 0.1f);
 
         // The flag blocks gun fire until the 2.2 s reload effect's callback fills the magazine of
-        // the weapon that started the reload, uses up one of its boxes, shows the ammo of the gun in
-        // hand and saves.
+        // the weapon that started the reload, uses up one of its boxes, shows its ammo if it is still
+        // in hand (another weapon's text was set when it was taken up) and saves.
         _hero.changeWeaponAmmo = true;
         BattleWeapon weapon = _hero.weapons[_hero.weaponIndex];
         _hero.AddExtraPrefab(PoolManager.changeWeaponAmmoPrefab, new Vector3(0.06f, 4.37f), 0, 2.2f, _hero.transform, delegate ()
@@ -667,7 +667,10 @@ public class BattleUIController : MonoBehaviour
             _hero.changeWeaponAmmo = false;
             weapon.Ammo = AmmoCapacity;
             weapon.AmmoBox -= 1;
-            RefreshAmmotext();
+            if (weapon == _hero.weapons[_hero.weaponIndex])
+            {
+                RefreshAmmotext();
+            }
 
             GameRunningData.SaveWeaponAmmo(weapon);
         });

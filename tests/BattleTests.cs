@@ -102,18 +102,20 @@ public class BattleTests : GameTestBase
         h.Play("10 Fire=-1");
         Assert.True(BattleUIController.Instance.buy_Ammo.activeSelf);
 
-        // the reload fills the gun that started it, though the blade and then the shotgun are taken
-        // up meanwhile, and its end shows the shotgun's ammo
+        // the reload fills the gun that started it, though the blade and then the empty shotgun are
+        // taken up meanwhile; the shotgun reloads once, on its own box, and its text stays
         BattleWeapon blade = Hero.weapons[1];
         int bladeAmmo = blade.Ammo;
         Hero.weapons[0].Ammo = 1;
+        Hero.weapons[2].Ammo = 0;
         h.Play("10", "3 Fire=-1", "10");
         Assert.True(Hero.changeWeaponAmmo);
-        h.Play("1 Change_Weapon=1", "20", "1 Change_Weapon=2", "50");
+        h.Play("1 Change_Weapon=1", "20", "1 Change_Weapon=2", "120");
         Assert.Equal(30, Hero.weapons[0].Ammo);
         Assert.Equal(3, Hero.weapons[0].AmmoBox);
         Assert.Equal(bladeAmmo, blade.Ammo);
-        Assert.Equal("20/60", BattleUIController.Instance.AmmoText.text);
+        Assert.Equal(3, Hero.weapons[2].AmmoBox);
+        Assert.Equal("20/40", BattleUIController.Instance.AmmoText.text);
     }
 
     [Fact]
