@@ -344,8 +344,7 @@ public class BattleStatsPanelWin : MonoBehaviour
         else if (!Util.IsHaveHeroOrMech(BattleStatsPanelController.m_pIns.hero.id))
         {//使用新人角色
             GiftData Data = DataManager.GiftDatas.GetObject(15);
-            // If the character pack was already bought, nothing is shown in this branch, so
-            // ShowEndSlot is never reached from it.
+            // If the character pack was already bought, the end slot follows at once.
             if (!GameRunningData.Instance.CharactersBuyFlag.Contains(Data.Gift2ExtraData))
 
                 GiftUIControl.Instance.ShowJUESE(Data, null, () =>
@@ -357,6 +356,10 @@ public class BattleStatsPanelWin : MonoBehaviour
                         ShowEndSlot();
                     }
                 );
+            else
+            {
+                ShowEndSlot();
+            }
         }
         else if (BattleScene.Instance.LootWeaponID != -1)
         {//有获得新武器
@@ -435,8 +438,7 @@ public class BattleStatsPanelWin : MonoBehaviour
                     }
                 }
             }
-            // With no unowned weapon pack nothing opens, and ShowEndSlot is not reached from this
-            // path.
+            // With no unowned weapon pack the end slot follows at once.
             if (wuqiDatas.Count > 0)
             {
                 GiftUIControl.Instance.ShowWUQI(wuqiDatas[Random.Range(0, wuqiDatas.Count)],
@@ -449,6 +451,10 @@ public class BattleStatsPanelWin : MonoBehaviour
                         ShowEndSlot();
                     }
                     );
+            }
+            else
+            {
+                ShowEndSlot();
             }
         }
     }

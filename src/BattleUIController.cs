@@ -642,8 +642,9 @@ public class BattleUIController : MonoBehaviour
             int AmmoOwned = _hero.weapons[_hero.weaponIndex].Ammo;
             int AmmoBox = _hero.weapons[_hero.weaponIndex].AmmoBox;
             AmmoText.text = AmmoOwned.ToString() + "/" + (AmmoCapacity * (AmmoBox - 1));
-            // An empty magazine with a spare box starts a reload on its own.
-            if (AmmoOwned <= 0 && AmmoBox > 1)
+            // An empty magazine with a spare box starts a reload on its own, once no other reload
+            // is running.
+            if (AmmoOwned <= 0 && AmmoBox > 1 && !_hero.changeWeaponAmmo)
             {
                 ChangeWeaponAmmo();
             }
@@ -657,9 +658,9 @@ public class BattleUIController : MonoBehaviour
 
         AudioManager.PlaySound(AudioManager.changeWeaponAmmoSound, 0.1f);
 
-        // The flag blocks gun fire until the 2.2 s reload effect's callback fills the magazine of
-        // the weapon that started the reload, uses up one of its boxes, shows its ammo if it is still
-        // in hand (another weapon's text was set when it was taken up) and saves.
+        // The flag blocks gun fire and further reloads until the 2.2 s reload effect's callback
+        // fills the magazine of the weapon that started the reload, uses up one of its boxes, shows
+        // the ammo of the weapon in hand (reloading it if it was taken up empty meanwhile) and saves.
         _hero.changeWeaponAmmo = true;
         BattleWeapon weapon = _hero.weapons[_hero.weaponIndex];
         _hero.AddExtraPrefab(PoolManager.changeWeaponAmmoPrefab, new Vector3(0.06f, 4.37f), 0, 2.2f, _hero.transform, delegate ()
@@ -667,10 +668,7 @@ public class BattleUIController : MonoBehaviour
             _hero.changeWeaponAmmo = false;
             weapon.Ammo = AmmoCapacity;
             weapon.AmmoBox -= 1;
-            if (weapon == _hero.weapons[_hero.weaponIndex])
-            {
-                RefreshAmmotext();
-            }
+            RefreshAmmotext();
 
             GameRunningData.SaveWeaponAmmo(weapon);
         });

@@ -22,12 +22,12 @@ public class BreakButton : MonoBehaviour
                     Ray ray = Camera.main.ScreenPointToRay(touchposition);
                     RaycastHit hit;
 
-                    // A touch that hits nothing returns from Update, so later touches in the same
-                    // frame are not checked.
+                    // A touch that hits nothing is skipped, and later touches in the same frame
+                    // are still checked.
                     if (!Physics.Raycast(ray, out hit))
-                        return;
+                        continue;
                     if (null == hit.collider)
-                        return;
+                        continue;
 
                     // The break starts only when this object's own collider is hit; the 3D raycast
                     // needs a 3D collider here.

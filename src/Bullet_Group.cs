@@ -28,7 +28,7 @@ public class Bullet_Group : Bullet{
             BattleScene.Instance.enemiesRoot.AttachChild(trans, false);
             trans.position = transform.position;
             trans.localEulerAngles = transform.localEulerAngles;
-            trans.localScale = trans.localScale;
+            trans.localScale = transform.localScale;
             // World rotation is set straight to the entry's angle, replacing the euler angles
             // copied above.
             trans.rotation = Quaternion.AngleAxis(abg.angle, Vector3.forward);

@@ -20,7 +20,6 @@ public class DNADialog : MonoBehaviour
 	/// </summary>
 	public void DNABuildWeapon(int which, WeaponData _weaponData)
 	{
-		gameObject.SetActive(true);
 		int offsetPos = 0;
 		PriceItem _price = Util.GetWeaponPrice(_weaponData);
 		// fragment is 1/4
@@ -30,12 +29,12 @@ public class DNADialog : MonoBehaviour
 		// stays unique while which is below 100.
 		int FragmentID = _weaponData.Id * 100 + which;
 		int[] weaponFragmentList = FragmentUtils.GetWeaponFragment(_weaponData.Id);
-		// A value of 1 means this fragment is already owned, so the dialog is activated but not
-		// refilled and keeps whatever the previous call left in it.
+		// A value of 1 means this fragment is already owned, so the dialog is not opened.
 		if (weaponFragmentList[which - 1] == 1)
 		{
 			return;
 		}
+		gameObject.SetActive(true);
 		// to have
 		for (int j = 0; j < Root.childCount; ++j)
 		{

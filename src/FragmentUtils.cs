@@ -165,7 +165,8 @@ public class FragmentUtils
                     }
                 if (enough)
                 {
-                    // The weapon branch grants the item without deducting any fragments.
+                    // A built weapon spends all of its pieces.
+                    GameRunningData.Instance.WeaponFragments.Remove(defaultID);
                     Util.GetItem(Item_Type.Weapon, defaultID, 1);
                     CollectInfoManager.CollectUnlockWeapon(defaultID.ToString());
                 }

@@ -181,9 +181,12 @@ public class TaskControler
 					}
 				}
 			}
-			// weaponData is null when no weapon has that next DisplayIndex.
-			int heroId2 = weaponData.Id;
-			GameUIControler.m_pIns.m_ShopUIControler.InvokeOpenShopToWeapon(heroId2);
+			// weaponData is null when no weapon has that next DisplayIndex; the shop then stays shut.
+			if (weaponData != null)
+			{
+				int heroId2 = weaponData.Id;
+				GameUIControler.m_pIns.m_ShopUIControler.InvokeOpenShopToWeapon(heroId2);
+			}
 		}
 	}
 
@@ -240,8 +243,11 @@ public class TaskControler
 					}
 				}
 			}
-			PanelHeroControler.selCharacterId = heroData.DisplayIndex - 1;
-			GameUIControler.m_pIns.m_ShopUIControler.InvokeOpenToHero();
+			if (heroData != null)
+			{
+				PanelHeroControler.selCharacterId = heroData.DisplayIndex - 1;
+				GameUIControler.m_pIns.m_ShopUIControler.InvokeOpenToHero();
+			}
 		}
 	}
 

@@ -202,8 +202,8 @@ public class Weapon : MonoBehaviour
 						}
 						float num = character.colliderBorder.x * character.transform.localScale.x;
 						float num2 = character.colliderBorder.y * character.transform.localScale.y;
-						float num3 = this.hero.colliderBorder.x * base.transform.localScale.x;
-						float num4 = this.hero.colliderBorder.y * base.transform.localScale.y;
+						float num3 = this.hero.colliderBorder.x * this.hero.transform.localScale.x;
+						float num4 = this.hero.colliderBorder.y * this.hero.transform.localScale.y;
 						float num5 = this.weaponData.RangeX + num + num3;
 						float num6 = this.weaponData.RangeY + num2 + num4;
 						// Only targets in front count, after x is mirrored for a flipped hero.
@@ -320,14 +320,14 @@ public class Weapon : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Hero 3 deals extra damage when its life ratio is below 0.2 + level/200. For example, at
-	/// level 20 the threshold is 0.3.
+	/// Hero 3 deals extra damage with the weapon it holds when its life ratio is below 0.2 +
+	/// level/200. For example, at level 20 the threshold is 0.3.
 	/// </summary>
 	public virtual float DamageCorrection()
 	{
-		if (Util.GetOriginalID(BattleScene.Instance.hero.id) == 3)
+		if (this.hero is Hero && Util.GetOriginalID(this.hero.id) == 3)
 		{
-			Character hero = BattleScene.Instance.hero;
+			Character hero = this.hero;
 			float num = 0.2f + (float)Util.GetLevel(hero.id) / 200f;
 			if (hero.life / hero.lifeMax < num)
 			{

@@ -730,7 +730,7 @@ public class Zombie : Character
                 breakLifeTemp = 0;
                 Break(3f);
             }
-            if (breakLifeTemp == breakHitTime / 3)
+            else if (breakLifeTemp == breakHitTime / 3)
             {
                 AddExtraPrefab(PoolManager.ZombieBreak1FilePath, Vector3.zero, 0, 1);
             }

@@ -257,10 +257,20 @@ public class BattleFlowTests : GameTestBase
         Assert.Equal(gold, GameRunningData.Instance.GoldSize);
         Assert.Equal(gems, GameRunningData.Instance.GemSize);
 
-        // a replay grants gold again but no gems
+        // a replay grants gold again but no gems; with the character pack and every packed weapon
+        // owned no pack opens, and the end slot follows, also for a hero the player does not own
+        GameRunningData.Instance.CharactersBuyFlag.Add(2);
+        GameRunningData.Instance.WeaponsBuyFlag.AddRange(new[] { 6, 8 });
         BattleWorld again = WinLevelOne(h);
         Assert.Equal(gems, GameRunningData.Instance.GemSize);
         Assert.True(GameRunningData.Instance.GoldSize > gold);
+        h.Play("90");
+        Assert.True(again.stats._battleStatsPanelWin.endSlot.gameObject.activeSelf);
+        h.session.Restart();
+        GameRunningData.Instance.LevelHeroId = 3;
+        again = WinLevelOne(h);
+        h.Play("90");
+        Assert.True(again.stats._battleStatsPanelWin.endSlot.gameObject.activeSelf);
     }
 
     [Fact]

@@ -103,7 +103,7 @@ public class BattleTests : GameTestBase
         Assert.True(BattleUIController.Instance.buy_Ammo.activeSelf);
 
         // the reload fills the gun that started it, though the blade and then the empty shotgun are
-        // taken up meanwhile; the shotgun reloads once, on its own box, and its text stays
+        // taken up meanwhile; the shotgun reloads once when it ends, on its own box
         BattleWeapon blade = Hero.weapons[1];
         int bladeAmmo = blade.Ammo;
         Hero.weapons[0].Ammo = 1;
@@ -116,6 +116,11 @@ public class BattleTests : GameTestBase
         Assert.Equal(bladeAmmo, blade.Ammo);
         Assert.Equal(3, Hero.weapons[2].AmmoBox);
         Assert.Equal("20/40", BattleUIController.Instance.AmmoText.text);
+
+        // taken up again while it reloads, the shotgun starts no second reload on another box
+        Hero.weapons[2].Ammo = 1;
+        h.Play("3 Fire=-1", "10", "1 Change_Weapon=1", "10", "1 Change_Weapon=2", "120");
+        Assert.Equal(2, Hero.weapons[2].AmmoBox);
     }
 
     [Fact]

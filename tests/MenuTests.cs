@@ -103,6 +103,23 @@ public class MenuTests : GameTestBase
         h.Play("task", "click GOButton");
         Assert.True(PanelHeroControler.m_pIns.gameObject.activeInHierarchy);
         Assert.Equal(1, PanelHeroControler.selCharacterId);
+
+        // the last hero and weapon by display order are bought and upgraded: no page follows them,
+        // so the shop stays shut
+        GameObject shop = GameUIControler.m_pIns.m_ShopUIControler.gameObject;
+        shop.SetActive(false);
+        GameRunningData.Instance.CharactersBuyFlag.Clear();
+        GameRunningData.Instance.CharactersBuyFlag.Add(2);
+        GameRunningData.Instance.HerosUpgradesFlag.Clear();
+        GameRunningData.Instance.HerosUpgradesFlag[2] = 2;
+        h.Play("task", "click GOButton");
+        GameRunningData.Instance.WeaponsBuyFlag.Clear();
+        GameRunningData.Instance.WeaponsBuyFlag.Add(16);
+        GameRunningData.Instance.WeaponsUpgradesFlag.Clear();
+        GameRunningData.Instance.WeaponsUpgradesFlag[16] = 16;
+        TaskControler.SaveTask(new Task { taskId = 4 });
+        h.Play("task", "click GOButton");
+        Assert.False(shop.activeSelf);
     }
 
     [Fact]
@@ -124,7 +141,7 @@ public class MenuTests : GameTestBase
         h.Play("fragment weapon 603 1", "restart", "build weapon 6", "build mech 60");
         Assert.Contains(6, GameRunningData.Instance.WeaponsBuyFlag);
         Assert.Contains(60, GameRunningData.Instance.CharactersBuyFlag);
-        Assert.Equal(new int[] { 1, 1, 1, 1 }, FragmentUtils.GetWeaponFragment(6));
+        Assert.Equal(new int[] { 0, 0, 0, 0 }, FragmentUtils.GetWeaponFragment(6));
     }
 
     private static Transform Row(DNADialog d, string name)
@@ -154,6 +171,9 @@ public class MenuTests : GameTestBase
         Assert.Equal(0, FragmentUtils.GetWeaponFragment(6)[2]);
         Assert.Equal(100, GameRunningData.Instance.GemSize);
         h.Play("click CloseButton");
+        Assert.False(d.gameObject.activeSelf);
+        // an owned piece opens no dialog
+        h.Play("dna weapon 6 2");
         Assert.False(d.gameObject.activeSelf);
     }
 
