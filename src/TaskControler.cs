@@ -1,6 +1,6 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using DataDict;
 
 /// <summary>
@@ -23,8 +23,8 @@ public class TaskControler
 	public static Task LoadTask()
 	{
 		Task task = new Task();
-		int num = GameRunningData.LoadData<int>("taskId", -1);
-		if (num == -1)
+		int taskId = GameRunningData.LoadData<int>("taskId", -1);
+		if (taskId == -1)
 		{
 			task.taskId = 1;
 			task.progress = 0;
@@ -33,7 +33,7 @@ public class TaskControler
 		}
 		else
 		{
-			task.taskId = num;
+			task.taskId = taskId;
 			task.progress = GameRunningData.LoadData<int>("progress", 0);
 			task.taskStatus = (Task.TaskStatus)GameRunningData.LoadData<int>("taskStatus", 0);
 		}
@@ -47,18 +47,18 @@ public class TaskControler
 	public static void TypeLevel(int _levelId)
 	{
 		Task task = TaskControler.LoadTask();
-		TaskData @object = DataManager.TaskData.GetObject(task.taskId);
+		TaskData taskData = DataManager.TaskData.GetObject(task.taskId);
 		if (task.taskStatus != Task.TaskStatus.UnFinish)
 		{
 			return;
 		}
-		if (!@object.Type.Equals("Level"))
+		if (!taskData.Type.Equals("Level"))
 		{
 			return;
 		}
 		// Reaching the target level finishes the mission in one step, so progress goes straight to
 		// 1 and the status to UnSubmit.
-		if (_levelId == @object.ToLevel)
+		if (_levelId == taskData.ToLevel)
 		{
 			task.taskStatus = Task.TaskStatus.UnSubmit;
 			task.progress = 1;
@@ -69,28 +69,28 @@ public class TaskControler
 	public static void TypeUpgrade(int upgradeParam, int levelCount)
 	{
 		Task task = TaskControler.LoadTask();
-		TaskData @object = DataManager.TaskData.GetObject(task.taskId);
+		TaskData taskData = DataManager.TaskData.GetObject(task.taskId);
 		if (task.taskStatus != Task.TaskStatus.UnFinish)
 		{
 			return;
 		}
-		if (!@object.Type.Equals("UpGrade"))
+		if (!taskData.Type.Equals("UpGrade"))
 		{
 			return;
 		}
 		// TargetParam holds the upgrade kind as text, and the number is compared as its string
 		// form.
-		if (!@object.TargetParam.Equals(upgradeParam.ToString()))
+		if (!taskData.TargetParam.Equals(upgradeParam.ToString()))
 		{
 			return;
 		}
 		task.progress += levelCount;
 		// Progress is clamped to TargerCount. For example, with a target of 5 and progress 3 plus
 		// 4 levels, progress is saved as 5 and the status as UnSubmit.
-		if (task.progress >= @object.TargerCount)
+		if (task.progress >= taskData.TargerCount)
 		{
 			task.taskStatus = Task.TaskStatus.UnSubmit;
-			task.progress = @object.TargerCount;
+			task.progress = taskData.TargerCount;
 		}
 		TaskControler.SaveTask(task);
 	}
@@ -98,30 +98,26 @@ public class TaskControler
 	public static void TypeKill(int zombieId)
 	{
 		Task task = TaskControler.LoadTask();
-		TaskData @object = DataManager.TaskData.GetObject(task.taskId);
+		TaskData taskData = DataManager.TaskData.GetObject(task.taskId);
 		if (task.taskStatus != Task.TaskStatus.UnFinish)
 		{
 			return;
 		}
 		// Kill and Eradicate missions share the same counting.
-		if (!@object.Type.Equals("Kill") && !@object.Type.Equals("Eradicate"))
+		if (!taskData.Type.Equals("Kill") && !taskData.Type.Equals("Eradicate"))
 		{
 			return;
 		}
-		string targetParam = @object.TargetParam;
-		string[] array = targetParam.Split(new char[]
-		{
-			';'
-		});
+		string[] zombieIds = taskData.TargetParam.Split(';');
 		// TargetParam is a ';'-separated list of original zombie ids. A first entry of "0" counts
 		// every zombie. Otherwise the killed zombie's original id must be in the list.
-		if (array[0].Equals("0") || ((IList)array).Contains(Util.GetOriginalID(zombieId).ToString()))
+		if (zombieIds[0].Equals("0") || zombieIds.Contains(Util.GetOriginalID(zombieId).ToString()))
 		{
 			task.progress++;
-			if (task.progress >= @object.TargerCount)
+			if (task.progress >= taskData.TargerCount)
 			{
 				task.taskStatus = Task.TaskStatus.UnSubmit;
-				task.progress = @object.TargerCount;
+				task.progress = taskData.TargerCount;
 			}
 		}
 		TaskControler.SaveTask(task);
@@ -133,59 +129,48 @@ public class TaskControler
 	/// </summary>
 	public static void UpGradeWeapon()
 	{
-		int heroId = 0;
-		List<int> list = new List<int>();
+		List<int> checkedIds = new List<int>();
 		for (int i = GameRunningData.Instance.WeaponsBuyFlag.Count - 1; i >= 0; i--)
 		{
-			int num = GameRunningData.Instance.WeaponsBuyFlag[i];
+			int boughtId = GameRunningData.Instance.WeaponsBuyFlag[i];
 			// The list stops a weapon from being checked twice once its original id has been seen
 			// without an upgrade entry.
-			if (!list.Contains(Util.GetOriginalID(num)))
+			if (!checkedIds.Contains(Util.GetOriginalID(boughtId)))
 			{
-				if (DataManager.WeaponUpgrades.GetObject(num) != null)
+				if (DataManager.WeaponUpgrades.GetObject(boughtId) != null)
 				{
-					heroId = Util.GetOriginalID(num);
-					GameUIControler.m_pIns.m_ShopUIControler.InvokeOpenShopToWeapon(heroId);
+					GameUIControler.m_pIns.m_ShopUIControler.InvokeOpenShopToWeapon(Util.GetOriginalID(boughtId));
 					return;
 				}
-				list.Add(Util.GetOriginalID(num));
+				checkedIds.Add(Util.GetOriginalID(boughtId));
 			}
 		}
 		// When no bought weapon can upgrade further, the shop opens on the weapon one DisplayIndex
 		// past the highest index among upgraded weapons.
-		if (list.Count == GameRunningData.Instance.WeaponsUpgradesFlag.Count)
+		if (checkedIds.Count == GameRunningData.Instance.WeaponsUpgradesFlag.Count)
 		{
-			int num2 = 1;
-			using (Dictionary<int, int>.KeyCollection.Enumerator enumerator = GameRunningData.Instance.WeaponsUpgradesFlag.Keys.GetEnumerator())
+			int maxDisplayIndex = 1;
+			foreach (int id in GameRunningData.Instance.WeaponsUpgradesFlag.Keys)
 			{
-				while (enumerator.MoveNext())
+				WeaponData upgraded = DataManager.Weapons.GetObject(id);
+				if (maxDisplayIndex <= upgraded.DisplayIndex)
 				{
-					int id = enumerator.Current;
-					WeaponData @object = DataManager.Weapons.GetObject(id);
-					if (num2 <= @object.DisplayIndex)
-					{
-						num2 = @object.DisplayIndex;
-					}
+					maxDisplayIndex = upgraded.DisplayIndex;
 				}
 			}
 			WeaponData weaponData = null;
-			using (List<WeaponData>.Enumerator enumerator2 = DataManager.Weapons.Objects.GetEnumerator())
+			foreach (WeaponData weapon in DataManager.Weapons.Objects)
 			{
-				while (enumerator2.MoveNext())
+				if (weapon.DisplayIndex == maxDisplayIndex + 1)
 				{
-					WeaponData current = enumerator2.Current;
-					if (current.DisplayIndex == num2 + 1)
-					{
-						weaponData = current;
-						break;
-					}
+					weaponData = weapon;
+					break;
 				}
 			}
 			// weaponData is null when no weapon has that next DisplayIndex; the shop then stays shut.
 			if (weaponData != null)
 			{
-				int heroId2 = weaponData.Id;
-				GameUIControler.m_pIns.m_ShopUIControler.InvokeOpenShopToWeapon(heroId2);
+				GameUIControler.m_pIns.m_ShopUIControler.InvokeOpenShopToWeapon(weaponData.Id);
 			}
 		}
 	}
@@ -196,51 +181,40 @@ public class TaskControler
 	/// </summary>
 	public static void UpGradeHero()
 	{
-		int heroId = 0;
-		List<int> list = new List<int>();
+		List<int> checkedIds = new List<int>();
 		for (int i = GameRunningData.Instance.CharactersBuyFlag.Count - 1; i >= 0; i--)
 		{
-			int num = GameRunningData.Instance.CharactersBuyFlag[i];
-			if (!list.Contains(Util.GetOriginalID(num)))
+			int boughtId = GameRunningData.Instance.CharactersBuyFlag[i];
+			if (!checkedIds.Contains(Util.GetOriginalID(boughtId)))
 			{
-				if (DataManager.HeroUpgrades.GetObject(num) != null)
+				if (DataManager.HeroUpgrades.GetObject(boughtId) != null)
 				{
-					heroId = Util.GetOriginalID(num);
-					HeroData object2 = DataManager.Heroes.GetObject(heroId);
-					int displayIndex = object2.DisplayIndex;
-					PanelHeroControler.selCharacterId = displayIndex - 1;
+					int heroId = Util.GetOriginalID(boughtId);
+					PanelHeroControler.selCharacterId = DataManager.Heroes.GetObject(heroId).DisplayIndex - 1;
 					GameUIControler.m_pIns.m_ShopUIControler.InvokeOpenToHero();
 					return;
 				}
-				list.Add(Util.GetOriginalID(num));
+				checkedIds.Add(Util.GetOriginalID(boughtId));
 			}
 		}
-		if (list.Count == GameRunningData.Instance.HerosUpgradesFlag.Count)
+		if (checkedIds.Count == GameRunningData.Instance.HerosUpgradesFlag.Count)
 		{
-			int num2 = 1;
-			using (Dictionary<int, int>.KeyCollection.Enumerator enumerator = GameRunningData.Instance.HerosUpgradesFlag.Keys.GetEnumerator())
+			int maxDisplayIndex = 1;
+			foreach (int id in GameRunningData.Instance.HerosUpgradesFlag.Keys)
 			{
-				while (enumerator.MoveNext())
+				HeroData upgraded = DataManager.Heroes.GetObject(id);
+				if (maxDisplayIndex <= upgraded.DisplayIndex)
 				{
-					int id = enumerator.Current;
-					HeroData @object = DataManager.Heroes.GetObject(id);
-					if (num2 <= @object.DisplayIndex)
-					{
-						num2 = @object.DisplayIndex;
-					}
+					maxDisplayIndex = upgraded.DisplayIndex;
 				}
 			}
 			HeroData heroData = null;
-			using (List<HeroData>.Enumerator enumerator2 = DataManager.Heroes.Objects.GetEnumerator())
+			foreach (HeroData hero in DataManager.Heroes.Objects)
 			{
-				while (enumerator2.MoveNext())
+				if (hero.DisplayIndex == maxDisplayIndex + 1)
 				{
-					HeroData current = enumerator2.Current;
-					if (current.DisplayIndex == num2 + 1)
-					{
-						heroData = current;
-						break;
-					}
+					heroData = hero;
+					break;
 				}
 			}
 			if (heroData != null)
@@ -257,17 +231,16 @@ public class TaskControler
 	/// </summary>
 	public static bool IsTaskCanAchieve(int id)
 	{
-		TaskData @object = DataManager.TaskData.GetObject(id);
-		if (!@object.Type.Equals("UpGrade"))
+		TaskData taskData = DataManager.TaskData.GetObject(id);
+		if (!taskData.Type.Equals("UpGrade"))
 		{
 			return true;
 		}
-		int targerCount = @object.TargerCount;
-		if (@object.TargetParam.Equals("1"))
+		if (taskData.TargetParam.Equals("1"))
 		{
-			return TaskControler.IsWeaponTaskAchieve(targerCount);
+			return TaskControler.IsWeaponTaskAchieve(taskData.TargerCount);
 		}
-		return TaskControler.IsHeroTaskAchieve(targerCount);
+		return TaskControler.IsHeroTaskAchieve(taskData.TargerCount);
 	}
 
 	/// <summary>
@@ -276,66 +249,53 @@ public class TaskControler
 	/// </summary>
 	private static bool IsWeaponTaskAchieve(int targetCount)
 	{
-		List<WeaponData> list = new List<WeaponData>();
-		using (List<WeaponData>.Enumerator enumerator = DataManager.Weapons.Objects.GetEnumerator())
+		List<WeaponData> weapons = new List<WeaponData>();
+		foreach (WeaponData weapon in DataManager.Weapons.Objects)
 		{
-			while (enumerator.MoveNext())
+			// Weapons with DisplayIndex 0 are left out of the count.
+			if (weapon.DisplayIndex != 0)
 			{
-				WeaponData current = enumerator.Current;
-				// Weapons with DisplayIndex 0 are left out of the count.
-				if (current.DisplayIndex != 0)
-				{
-					list.Add(current);
-				}
+				weapons.Add(weapon);
 			}
 		}
 		// Each bought character below id 50 adds its favourite weapon to the list.
-		foreach (int num in GameRunningData.Instance.CharactersBuyFlag)
+		foreach (int characterId in GameRunningData.Instance.CharactersBuyFlag)
 		{
-			if (num < 50)
+			if (characterId < 50)
 			{
-				HeroData object2 = DataManager.Heroes.GetObject(num);
-				WeaponData object3 = DataManager.Weapons.GetObject(object2.FavoriteWeaponID);
-				list.Add(object3);
+				HeroData heroData = DataManager.Heroes.GetObject(characterId);
+				weapons.Add(DataManager.Weapons.GetObject(heroData.FavoriteWeaponID));
 			}
 		}
 		// When SlotDeclaration is 1 and weapon 7 is not owned, weapon 7 is taken off the list.
 		if (PGIAPManager.sharedInstance.SlotDeclaration == 1 && !Util.IsHaveWeapon(7))
 		{
 			WeaponData weaponData = null;
-			using (List<WeaponData>.Enumerator enumerator2 = DataManager.Weapons.Objects.GetEnumerator())
+			foreach (WeaponData weapon in DataManager.Weapons.Objects)
 			{
-				while (enumerator2.MoveNext())
+				if (weapon.Id == 7)
 				{
-					WeaponData current2 = enumerator2.Current;
-					if (current2.Id == 7)
-					{
-						weaponData = current2;
-						break;
-					}
+					weaponData = weapon;
+					break;
 				}
 			}
-			list.Remove(weaponData);
+			weapons.Remove(weaponData);
 		}
-		if (GameRunningData.Instance.WeaponsUpgradesFlag.Count < list.Count)
+		if (GameRunningData.Instance.WeaponsUpgradesFlag.Count < weapons.Count)
 		{
 			return true;
 		}
-		int num2 = 0;
-		using (Dictionary<int, int>.Enumerator enumerator3 = GameRunningData.Instance.WeaponsUpgradesFlag.GetEnumerator())
+		int remainingLevels = 0;
+		foreach (KeyValuePair<int, int> upgrade in GameRunningData.Instance.WeaponsUpgradesFlag)
 		{
-			while (enumerator3.MoveNext())
+			if (Util.GetLevel(upgrade.Value) < Util.GetMaxLevel(true, upgrade.Value))
 			{
-				KeyValuePair<int, int> current3 = enumerator3.Current;
-				if (Util.GetLevel(current3.Value) < Util.GetMaxLevel(true, current3.Value))
+				// Remaining levels here are GetMaxLevel minus GetWeaponHeroLevelID. For
+				// example, with max 10 and current 7 this adds 3.
+				remainingLevels += Util.GetMaxLevel(true, upgrade.Value) - Util.GetWeaponHeroLevelID(upgrade.Value);
+				if (remainingLevels >= targetCount)
 				{
-					// Remaining levels here are GetMaxLevel minus GetWeaponHeroLevelID. For
-					// example, with max 10 and current 7 this adds 3.
-					num2 += Util.GetMaxLevel(true, current3.Value) - Util.GetWeaponHeroLevelID(current3.Value);
-					if (num2 >= targetCount)
-					{
-						return true;
-					}
+					return true;
 				}
 			}
 		}
@@ -344,34 +304,28 @@ public class TaskControler
 
 	private static bool IsHeroTaskAchieve(int targetCount)
 	{
-		List<HeroData> objects = DataManager.Heroes.Objects;
-		List<HeroData> list = new List<HeroData>();
-		for (int i = 0; i < objects.Count; i++)
+		List<HeroData> heroes = new List<HeroData>();
+		foreach (HeroData heroData in DataManager.Heroes.Objects)
 		{
-			HeroData heroData = objects[i];
 			// Heroes with DisplayIndex 0 and hero id 3 are not counted.
 			if (heroData.DisplayIndex != 0 && heroData.Id != 3)
 			{
-				list.Add(heroData);
+				heroes.Add(heroData);
 			}
 		}
-		if (GameRunningData.Instance.HerosUpgradesFlag.Count < list.Count)
+		if (GameRunningData.Instance.HerosUpgradesFlag.Count < heroes.Count)
 		{
 			return true;
 		}
-		int num = 0;
-		using (Dictionary<int, int>.Enumerator enumerator = GameRunningData.Instance.HerosUpgradesFlag.GetEnumerator())
+		int remainingLevels = 0;
+		foreach (KeyValuePair<int, int> upgrade in GameRunningData.Instance.HerosUpgradesFlag)
 		{
-			while (enumerator.MoveNext())
+			if (Util.GetLevel(upgrade.Value) < Util.GetMaxLevel(false, upgrade.Value))
 			{
-				KeyValuePair<int, int> current = enumerator.Current;
-				if (Util.GetLevel(current.Value) < Util.GetMaxLevel(false, current.Value))
+				remainingLevels += Util.GetMaxLevel(false, upgrade.Value) - Util.GetWeaponHeroLevelID(upgrade.Value);
+				if (remainingLevels >= targetCount)
 				{
-					num += Util.GetMaxLevel(false, current.Value) - Util.GetWeaponHeroLevelID(current.Value);
-					if (num >= targetCount)
-					{
-						return true;
-					}
+					return true;
 				}
 			}
 		}
