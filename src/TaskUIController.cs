@@ -33,8 +33,8 @@ public class TaskUIController : MonoBehaviour
 	private void Start()
 	{
 		this._task = TaskControler.LoadTask();
-		base.transform.localPosition = new Vector3(100000f, 0f, 0f);
-		base.gameObject.SetActive(false);
+		this.transform.localPosition = new Vector3(100000f, 0f, 0f);
+		this.gameObject.SetActive(false);
 		this.rewardGold.gameObject.SetActive(false);
 		this.rewardGem.gameObject.SetActive(false);
 	}
@@ -45,15 +45,14 @@ public class TaskUIController : MonoBehaviour
 		this._taskData = DataManager.TaskData.GetObject(this._task.taskId);
 		this.taskType.SetChildActive(this._taskData.Type);
 		// Explain is a format string, and {0} is filled according to the mission type.
-		string text = "任务内容：" + this._taskData.Explain + "！";
+		string format = "任务内容：" + this._taskData.Explain + "！";
 		if (this._taskData.Type.Equals("Level"))
 		{
-			string text2 = DataManager.Levels.GetObject(this._taskData.ToLevel).StreetName;
-			this.taskText.text = string.Format(text, text2);
+			this.taskText.text = string.Format(format, DataManager.Levels.GetObject(this._taskData.ToLevel).StreetName);
 		}
 		else if (this._taskData.Type.Equals("UpGrade"))
 		{
-			this.taskText.text = string.Format(text, this._taskData.TargerCount);
+			this.taskText.text = string.Format(format, this._taskData.TargerCount);
 		}
 		else if (this._taskData.Type.Equals("Kill"))
 		{
@@ -61,29 +60,28 @@ public class TaskUIController : MonoBehaviour
 			// is "0".
 			if (this._taskData.TargetParam.Equals("0"))
 			{
-				this.taskText.text = string.Format(text, this._taskData.TargerCount);
+				this.taskText.text = string.Format(format, this._taskData.TargerCount);
 			}
 			else
 			{
-				this.taskText.text = text;
+				this.taskText.text = format;
 			}
 		}
 		else if (this._taskData.Type.Equals("Eradicate"))
 		{
-			this.taskText.text = string.Format(text, this._taskData.TargerCount);
+			this.taskText.text = string.Format(format, this._taskData.TargerCount);
 		}
 		this.progressText.text = this._task.progress + "/" + this._taskData.TargerCount;
 		// TargerCount is the divisor, so a value of 0 would give a non-finite slider value.
-		this._uislider.value = (float)this._task.progress / (float)this._taskData.TargerCount;
+		this._uislider.value = (float)this._task.progress / this._taskData.TargerCount;
 		this.rewardGold.text = this._taskData.RewardGold.ToString();
 		this.rewardGem.text = this._taskData.RewardGems.ToString();
 		this.rewardGold.gameObject.SetActive(this._taskData.RewardGold > 0);
 		// Only one reward label is shown. Gems are shown only when the gold reward is 0 or less.
 		this.rewardGem.gameObject.SetActive(this._taskData.RewardGold <= 0);
-		Task.TaskStatus taskStatus = this._task.taskStatus;
-		if (taskStatus != Task.TaskStatus.UnFinish)
+		if (this._task.taskStatus != Task.TaskStatus.UnFinish)
 		{
-			if (taskStatus == Task.TaskStatus.UnSubmit)
+			if (this._task.taskStatus == Task.TaskStatus.UnSubmit)
 			{
 				this.button.SetChildActive("SubmitButton");
 				this.taskButton.Show();
@@ -124,8 +122,8 @@ public class TaskUIController : MonoBehaviour
 		this._task.taskStatus = Task.TaskStatus.UnFinish;
 		CollectInfoManager.TaskSuccess(this._taskData.Id.ToString());
 		TaskControler.SaveTask(this._task);
-		Util.GetItem(Item_Type.Gold, 0, (float)this._taskData.RewardGold, true);
-		Util.GetItem(Item_Type.Gem, 0, (float)this._taskData.RewardGems, true);
+		Util.GetItem(Item_Type.Gold, 0, this._taskData.RewardGold, true);
+		Util.GetItem(Item_Type.Gem, 0, this._taskData.RewardGems, true);
 		FightingControler.AddBaseFightingByGem(this._taskData.RewardGems);
 		FightingControler.AddBaseFightingByGold(this._taskData.RewardGold);
 		FightingControler.ShowChangeDialog();
@@ -151,8 +149,7 @@ public class TaskUIController : MonoBehaviour
 	{
 		if (!this._taskData.Type.Equals("UpGrade"))
 		{
-			LevelData @object = DataManager.Levels.GetObject(this._taskData.ToLevel);
-			GameUIControler.m_pIns.m_QuestUIControler.InitData(@object);
+			GameUIControler.m_pIns.m_QuestUIControler.InitData(DataManager.Levels.GetObject(this._taskData.ToLevel));
 		}
 		else if (this._taskData.TargetParam.Equals("1"))
 		{
@@ -167,13 +164,13 @@ public class TaskUIController : MonoBehaviour
 
 	public void Invoke_OpenTask()
 	{
-		base.gameObject.SetActive(true);
-		base.transform.localPosition = new Vector3(0f, 0f, 0f);
+		this.gameObject.SetActive(true);
+		this.transform.localPosition = new Vector3(0f, 0f, 0f);
 		this.InitTask();
 	}
 
 	public void OnCloseClick()
 	{
-		base.transform.localPosition = new Vector3(100000f, 0f, 0f);
+		this.transform.localPosition = new Vector3(100000f, 0f, 0f);
 	}
 }

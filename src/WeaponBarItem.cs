@@ -19,21 +19,21 @@ public class WeaponBarItem : MonoBehaviour
 		{
 			return;
 		}
-		WeaponData @object = DataManager.Weapons.GetObject(weaponID);
+		WeaponData weaponData = DataManager.Weapons.GetObject(weaponID);
 		this.weaponRoot.DestroyAllChild();
 		this.weaponName.text = string.Empty;
-		if (@object.IconPrefab != null)
+		if (weaponData.IconPrefab != null)
 		{
-			Transform transform = (UnityEngine.Object.Instantiate(@object.IconPrefab) as GameObject).transform;
-			this.weaponRoot.AttachChild(transform, true);
-			transform.localPosition = Vector3.zero;
+			Transform icon = (UnityEngine.Object.Instantiate(weaponData.IconPrefab) as GameObject).transform;
+			this.weaponRoot.AttachChild(icon, true);
+			icon.localPosition = Vector3.zero;
 			// The icon prefab is shown at 1/2.4 of its own scale.
-			transform.localScale = Vector3.one / 2.4f;
-			transform.localRotation = Quaternion.identity;
-			this.weaponName.text = @object.Name;
+			icon.localScale = Vector3.one / 2.4f;
+			icon.localRotation = Quaternion.identity;
+			this.weaponName.text = weaponData.Name;
 			// Quality runs from 1 upward and is used as a 0-based index into the colour tables.
-			this.weaponName.gradientTop = GlobalText.WeaponNameTopColor[@object.Quality - 1];
-			this.weaponName.gradientBottom = GlobalText.WeaponNameBottomColor[@object.Quality - 1];
+			this.weaponName.gradientTop = GlobalText.WeaponNameTopColor[weaponData.Quality - 1];
+			this.weaponName.gradientBottom = GlobalText.WeaponNameBottomColor[weaponData.Quality - 1];
 		}
 		else
 		{

@@ -15,7 +15,7 @@ public class WeaponLevel : MonoBehaviour
 	/// </summary>
 	public void UpdateLevel(int weaponID, int max)
 	{
-		base.gameObject.SetActive(true);
+		this.gameObject.SetActive(true);
 		int weaponHeroLevelID = Util.GetWeaponHeroLevelID(weaponID);
 		if (weaponHeroLevelID < max)
 		{
