@@ -58,14 +58,12 @@ public class Weapon : MonoBehaviour
 				// FirePrefabName is a comma list. Each effect is borrowed once and named after its
 				// prefab so FindChild can find it.
 				this.firesName = Util.GetStringArrayFromString(firePrefabName, ',');
-				string[] array = this.firesName;
-				for (int i = 0; i < array.Length; i++)
+				foreach (string fireName in this.firesName)
 				{
-					string text = array[i];
-					GameObject gameObject = PoolManager.Instance.BorrowResource("Prefab/Weapons/GunFrie/" + text);
-					gameObject.name = text;
-					this.firePos.AttachChild(gameObject.transform, true);
-					gameObject.SetActive(false);
+					GameObject fireEffect = PoolManager.Instance.BorrowResource("Prefab/Weapons/GunFrie/" + fireName);
+					fireEffect.name = fireName;
+					this.firePos.AttachChild(fireEffect.transform, true);
+					fireEffect.SetActive(false);
 				}
 				this.fireAnimator = this.firePos.FindChild(this.firesName[this.fireIndex]).gameObject;
 				this.firePos.SetChildActive(string.Empty);
@@ -108,42 +106,41 @@ public class Weapon : MonoBehaviour
 			case 7:
 			case 8:
 			{
-				List<Zombie> list = new List<Zombie>();
+				List<Zombie> targets = new List<Zombie>();
 				foreach (Zombie zombie in BattleScene.Instance.currBreakZombie)
 				{
 					if (zombie != null && !zombie.Dying)
 					{
-						list.Add(zombie);
+						targets.Add(zombie);
 					}
 				}
 				if (this.weaponData.AnimType == 8)
 				{
 					Vector3 position = this.firePos.position;
-					foreach (Zombie zombie2 in list)
+					foreach (Zombie target in targets)
 					{
 						if (!string.IsNullOrEmpty(this.weaponData.BulletLinePrefab))
 						{
-							GameObject gameObject = PoolManager.Instance.BorrowResource(this.weaponData.BulletLinePrefab);
-							gameObject.GetComponent<PlayOnceAnimation>().pool = PoolManager.Instance._resourcePool[this.weaponData.BulletLinePrefab];
-							gameObject.transform.parent = BattleScene.Instance.enemiesRoot;
-							gameObject.transform.position = Vector3.zero;
-							Vector2 vector = zombie2.transform.position - position;
-							// 57.29578 converts radians to degrees. Dividing by 4.3 stretches the
-							// beam sprite to the length of the segment.
-							float f = Mathf.Atan2(vector.y, vector.x) * 57.29578f;
-							gameObject.transform.rotation = Quaternion.AngleAxis(f, Vector3.forward);
-							gameObject.transform.localScale = new Vector3(vector.magnitude / 4.3f, 1f, 1f);
-							gameObject.transform.position = position;
+							GameObject beam = PoolManager.Instance.BorrowResource(this.weaponData.BulletLinePrefab);
+							beam.GetComponent<PlayOnceAnimation>().pool = PoolManager.Instance._resourcePool[this.weaponData.BulletLinePrefab];
+							beam.transform.parent = BattleScene.Instance.enemiesRoot;
+							beam.transform.position = Vector3.zero;
+							Vector2 segment = target.transform.position - position;
+							// Dividing by 4.3 stretches the beam sprite to the length of the segment.
+							float angle = Mathf.Atan2(segment.y, segment.x) * Mathf.Rad2Deg;
+							beam.transform.rotation = Quaternion.AngleAxis(angle, Vector3.forward);
+							beam.transform.localScale = new Vector3(segment.magnitude / 4.3f, 1f, 1f);
+							beam.transform.position = position;
 							// For AnimType 8 the beam chains, so each segment starts at the last
 							// target it hit.
-							position = zombie2.transform.position;
+							position = target.transform.position;
 						}
 					}
 				}
-				foreach (Zombie zombie3 in list)
+				foreach (Zombie target in targets)
 				{
-					zombie3.TakeDamage(this.DamageCorrection() * 3f, this.weaponData.AttackType);
-					zombie3.AddExtraPrefab(PoolManager.Hit_fly_1_aFilePath, Vector3.zero, 0f, 1f, null, null);
+					target.TakeDamage(this.DamageCorrection() * 3f, this.weaponData.AttackType);
+					target.AddExtraPrefab(PoolManager.Hit_fly_1_aFilePath, Vector3.zero, 0f, 1f, null, null);
 				}
 				break;
 			}
@@ -153,68 +150,68 @@ public class Weapon : MonoBehaviour
 		{
 			if (!string.IsNullOrEmpty(bulletPrefab))
 			{
-				Transform transform = PoolManager.Instance.BorrowResource(bulletPrefab).transform;
-				BattleScene.Instance.enemiesRoot.AttachChild(transform, false);
-				Bullet component = transform.GetComponent<Bullet>();
-				transform.position = this.firePos.position;
+				Transform bulletTransform = PoolManager.Instance.BorrowResource(bulletPrefab).transform;
+				BattleScene.Instance.enemiesRoot.AttachChild(bulletTransform, false);
+				Bullet bullet = bulletTransform.GetComponent<Bullet>();
+				bulletTransform.position = this.firePos.position;
 				// Adds a random spread of up to ±BulletYOffset degrees.
-				transform.localEulerAngles = new Vector3(0f, 0f, (UnityEngine.Random.value - 0.5f) * 2f * this.weaponData.BulletYOffset);
-				transform.localScale = component.defaultlocalScale * this.hero.transform.localScale.x / this.hero.defaultlocalScale.x;
-				component.attackType = this.weaponData.AttackType;
-				component.hitSound = this.weaponData.HitSoundPath;
-				component.damage = this.DamageCorrection();
-				component.maxDistance = this.weaponData.BulletsMaxRange;
-				component.moveSpeed = new Vector2(this.weaponData.BulletsSpeed * (this.hero.Flipped ? -1 : 1), 0f);
-				component.FreezingTime = this.weaponData.FreezingTime;
-				component.Knockback = float.Parse(this.weaponData.Knockback);
-				component.damageRange = new Vector2(this.weaponData.RangeX, this.weaponData.RangeY);
-				component.SetFlipped(!this.hero.Flipped);
-				component._weapon = this;
-				component.Init(PoolManager.Instance._resourcePool[bulletPrefab]);
+				bulletTransform.localEulerAngles = new Vector3(0f, 0f, (UnityEngine.Random.value - 0.5f) * 2f * this.weaponData.BulletYOffset);
+				bulletTransform.localScale = bullet.defaultlocalScale * this.hero.transform.localScale.x / this.hero.defaultlocalScale.x;
+				bullet.attackType = this.weaponData.AttackType;
+				bullet.hitSound = this.weaponData.HitSoundPath;
+				bullet.damage = this.DamageCorrection();
+				bullet.maxDistance = this.weaponData.BulletsMaxRange;
+				bullet.moveSpeed = new Vector2(this.weaponData.BulletsSpeed * (this.hero.Flipped ? -1 : 1), 0f);
+				bullet.FreezingTime = this.weaponData.FreezingTime;
+				bullet.Knockback = float.Parse(this.weaponData.Knockback);
+				bullet.damageRange = new Vector2(this.weaponData.RangeX, this.weaponData.RangeY);
+				bullet.SetFlipped(!this.hero.Flipped);
+				bullet._weapon = this;
+				bullet.Init(PoolManager.Instance._resourcePool[bulletPrefab]);
 				BattleScene.Instance._fireCounter++;
 				return;
 			}
 			// Hit-scan shots are keyed by forward distance plus y*0.001, so nearer targets are hit
 			// first. Ties with an equal key are dropped.
 			SortedList<float, Character> sortedList = new SortedList<float, Character>();
-			Character[] array = null;
+			Character[] targets = null;
 			if (this.hero is Hero)
 			{
-				array = BattleScene.Instance.GetEnemies();
+				targets = BattleScene.Instance.GetEnemies();
 			}
 			else
 			{
-				array = new Character[]
+				targets = new Character[]
 				{
 					BattleScene.Instance.hero
 				};
 			}
-			foreach (Character character in array)
+			foreach (Character character in targets)
 			{
 				if (!character.Dying)
 				{
 					if (!character.CompareTag("Fence"))
 					{
-						Vector3 vector2 = character.transform.position - this.hero.transform.position;
+						Vector3 offset = character.transform.position - this.hero.transform.position;
 						if (this.hero.Flipped)
 						{
-							vector2.x = -vector2.x;
+							offset.x = -offset.x;
 						}
-						float num = character.colliderBorder.x * character.transform.localScale.x;
-						float num2 = character.colliderBorder.y * character.transform.localScale.y;
-						float num3 = this.hero.colliderBorder.x * this.hero.transform.localScale.x;
-						float num4 = this.hero.colliderBorder.y * this.hero.transform.localScale.y;
-						float num5 = this.weaponData.RangeX + num + num3;
-						float num6 = this.weaponData.RangeY + num2 + num4;
+						float targetBorderX = character.colliderBorder.x * character.transform.localScale.x;
+						float targetBorderY = character.colliderBorder.y * character.transform.localScale.y;
+						float shooterBorderX = this.hero.colliderBorder.x * this.hero.transform.localScale.x;
+						float shooterBorderY = this.hero.colliderBorder.y * this.hero.transform.localScale.y;
+						float reachX = this.weaponData.RangeX + targetBorderX + shooterBorderX;
+						float reachY = this.weaponData.RangeY + targetBorderY + shooterBorderY;
 						// Only targets in front count, after x is mirrored for a flipped hero.
-						if (!(vector2.x < 0f))
+						if (!(offset.x < 0f))
 						{
-							if (vector2.x <= num5 && Mathf.Abs(vector2.y) <= num6)
+							if (offset.x <= reachX && Mathf.Abs(offset.y) <= reachY)
 							{
 								AudioManager.PlaySound(this.weaponData.HitSoundPath, 0.1f);
-								if (!sortedList.ContainsKey(vector2.x + vector2.y * 0.001f))
+								if (!sortedList.ContainsKey(offset.x + offset.y * 0.001f))
 								{
-									sortedList.Add(vector2.x + vector2.y * 0.001f, character);
+									sortedList.Add(offset.x + offset.y * 0.001f, character);
 								}
 								else
 								{
@@ -235,61 +232,61 @@ public class Weapon : MonoBehaviour
 			}
 			if (this.weaponData.AnimType == 8)
 			{
-				Vector3 position2 = this.firePos.position;
-				foreach (KeyValuePair<float, Character> keyValuePair in sortedList)
+				Vector3 position = this.firePos.position;
+				foreach (KeyValuePair<float, Character> target in sortedList)
 				{
 					if (!string.IsNullOrEmpty(this.weaponData.BulletLinePrefab))
 					{
-						GameObject gameObject2 = PoolManager.Instance.BorrowResource(this.weaponData.BulletLinePrefab);
-						gameObject2.GetComponent<PlayOnceAnimation>().pool = PoolManager.Instance._resourcePool[this.weaponData.BulletLinePrefab];
-						gameObject2.transform.parent = BattleScene.Instance.enemiesRoot;
-						gameObject2.transform.position = Vector3.zero;
-						Vector2 vector3 = keyValuePair.Value.transform.position - position2;
-						float f2 = Mathf.Atan2(vector3.y, vector3.x) * 57.29578f;
-						gameObject2.transform.rotation = Quaternion.AngleAxis(f2, Vector3.forward);
-						gameObject2.transform.localScale = new Vector3(vector3.magnitude / 4.3f, 1f, 1f);
-						gameObject2.transform.position = position2;
-						position2 = keyValuePair.Value.transform.position;
+						GameObject beam = PoolManager.Instance.BorrowResource(this.weaponData.BulletLinePrefab);
+						beam.GetComponent<PlayOnceAnimation>().pool = PoolManager.Instance._resourcePool[this.weaponData.BulletLinePrefab];
+						beam.transform.parent = BattleScene.Instance.enemiesRoot;
+						beam.transform.position = Vector3.zero;
+						Vector2 segment = target.Value.transform.position - position;
+						float angle = Mathf.Atan2(segment.y, segment.x) * Mathf.Rad2Deg;
+						beam.transform.rotation = Quaternion.AngleAxis(angle, Vector3.forward);
+						beam.transform.localScale = new Vector3(segment.magnitude / 4.3f, 1f, 1f);
+						beam.transform.position = position;
+						position = target.Value.transform.position;
 					}
 				}
 			}
-			float num7 = 0f;
-			float num8 = this.weaponData.RangeX;
-			foreach (KeyValuePair<float, Character> keyValuePair2 in sortedList)
+			float absorbedDamage = 0f;
+			float beamLength = this.weaponData.RangeX;
+			foreach (KeyValuePair<float, Character> target in sortedList)
 			{
-				if (Util.GetOriginalID(this.hero.id) == 2 && UnityEngine.Random.value < DataManager.Heroes.GetObject(this.hero.id).SkillParameter && keyValuePair2.Value is Zombie && keyValuePair2.Value.defenceType != 4)
+				if (Util.GetOriginalID(this.hero.id) == 2 && UnityEngine.Random.value < DataManager.Heroes.GetObject(this.hero.id).SkillParameter && target.Value is Zombie && target.Value.defenceType != 4)
 				{
-					((Zombie)keyValuePair2.Value).HeadBoom();
+					((Zombie)target.Value).HeadBoom();
 				}
-				float num9 = this.DamageCorrection() - num7;
+				float damage = this.DamageCorrection() - absorbedDamage;
 				// Damage falls off with distance. For example, with 100 damage, Attenuation 0.5,
 				// key 2 and RangeX 4, 100 - 100*0.5*2/4 gives 75.
-				num9 -= num9 * this.weaponData.Attenuation * keyValuePair2.Key / this.weaponData.RangeX;
-				if (num9 < 1f)
+				damage -= damage * this.weaponData.Attenuation * target.Key / this.weaponData.RangeX;
+				if (damage < 1f)
 				{
 					// Damage below 1 stops the pierce, and no targets further out are hit.
 					break;
 				}
-				keyValuePair2.Value.TakeDamage(num9, this.weaponData.AttackType);
-				if (!string.IsNullOrEmpty(this.weaponData.HitEffectPrefab) && keyValuePair2.Value.hitEffectPos != null)
+				target.Value.TakeDamage(damage, this.weaponData.AttackType);
+				if (!string.IsNullOrEmpty(this.weaponData.HitEffectPrefab) && target.Value.hitEffectPos != null)
 				{
-					Transform transform2 = keyValuePair2.Value.hitEffectPos.FindChild(this.weaponData.HitEffectPrefab);
-					if (transform2 == null)
+					Transform hitEffect = target.Value.hitEffectPos.FindChild(this.weaponData.HitEffectPrefab);
+					if (hitEffect == null)
 					{
-						transform2 = PoolManager.Instance.BorrowResource("Prefab/Weapons/HitEffect/" + this.weaponData.HitEffectPrefab).transform;
-						transform2.name = this.weaponData.HitEffectPrefab;
-						transform2.parent = keyValuePair2.Value.hitEffectPos;
-						transform2.localPosition = Vector3.zero;
+						hitEffect = PoolManager.Instance.BorrowResource("Prefab/Weapons/HitEffect/" + this.weaponData.HitEffectPrefab).transform;
+						hitEffect.name = this.weaponData.HitEffectPrefab;
+						hitEffect.parent = target.Value.hitEffectPos;
+						hitEffect.localPosition = Vector3.zero;
 					}
-					transform2.gameObject.SetActive(false);
-					transform2.gameObject.SetActive(true);
+					hitEffect.gameObject.SetActive(false);
+					hitEffect.gameObject.SetActive(true);
 				}
-				keyValuePair2.Value.Freeze(this.weaponData.FreezingTime);
-				keyValuePair2.Value.Knockback(float.Parse(this.weaponData.Knockback));
-				num8 = keyValuePair2.Key;
+				target.Value.Freeze(this.weaponData.FreezingTime);
+				target.Value.Knockback(float.Parse(this.weaponData.Knockback));
+				beamLength = target.Key;
 				// Each target absorbs (1 - Piercing) of the damage it took. With Piercing 1 there
 				// is no loss.
-				num7 += num9 * (1f - this.weaponData.Piercing);
+				absorbedDamage += damage * (1f - this.weaponData.Piercing);
 			}
 			// A chained beam that hit something has already drawn its segments, so the straight
 			// beam is skipped.
@@ -302,19 +299,19 @@ public class Weapon : MonoBehaviour
 			}
 			if (!string.IsNullOrEmpty(this.weaponData.BulletLinePrefab))
 			{
-				GameObject gameObject3 = PoolManager.Instance.BorrowResource(this.weaponData.BulletLinePrefab);
-				gameObject3.GetComponent<PlayOnceAnimation>().pool = PoolManager.Instance._resourcePool[this.weaponData.BulletLinePrefab];
-				gameObject3.transform.parent = BattleScene.Instance.enemiesRoot;
-				gameObject3.transform.position = Vector3.zero;
-				gameObject3.transform.rotation = Quaternion.identity;
+				GameObject beam = PoolManager.Instance.BorrowResource(this.weaponData.BulletLinePrefab);
+				beam.GetComponent<PlayOnceAnimation>().pool = PoolManager.Instance._resourcePool[this.weaponData.BulletLinePrefab];
+				beam.transform.parent = BattleScene.Instance.enemiesRoot;
+				beam.transform.position = Vector3.zero;
+				beam.transform.rotation = Quaternion.identity;
 				if (this.hero.Flipped)
 				{
-					gameObject3.transform.Rotate(0f, 180f, 0f);
+					beam.transform.Rotate(0f, 180f, 0f);
 				}
-				gameObject3.transform.position = this.firePos.position;
+				beam.transform.position = this.firePos.position;
 				// The straight beam reaches to the last target hit, or to RangeX when nothing was
 				// hit.
-				gameObject3.transform.localScale = new Vector3(num8 * 0.2f, gameObject3.transform.localScale.y);
+				beam.transform.localScale = new Vector3(beamLength * 0.2f, beam.transform.localScale.y);
 			}
 		}
 	}
@@ -327,11 +324,10 @@ public class Weapon : MonoBehaviour
 	{
 		if (this.hero is Hero && Util.GetOriginalID(this.hero.id) == 3)
 		{
-			Character hero = this.hero;
-			float num = 0.2f + (float)Util.GetLevel(hero.id) / 200f;
-			if (hero.life / hero.lifeMax < num)
+			float lifeThreshold = 0.2f + Util.GetLevel(this.hero.id) / 200f;
+			if (this.hero.life / this.hero.lifeMax < lifeThreshold)
 			{
-				return this.weaponData.Damage * (1f + DataManager.Heroes.GetObject(hero.id).SkillParameter);
+				return this.weaponData.Damage * (1f + DataManager.Heroes.GetObject(this.hero.id).SkillParameter);
 			}
 		}
 		return this.weaponData.Damage;

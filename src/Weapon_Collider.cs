@@ -17,12 +17,12 @@ public class Weapon_Collider : MonoBehaviour
 			return;
 		}
 		WeaponData weaponData = this.hero.GetWeaponData(this.hero.weaponIndex);
-		if (weaponData.WeaponType != 2)
+		if (weaponData.WeaponType != (int)WeaponType.Knife)
 		{
 			return;
 		}
-		Character component = collider.gameObject.GetComponent<Character>();
-		if (component != null && !enemyAttack.Contains(collider.gameObject))
+		Character character = collider.gameObject.GetComponent<Character>();
+		if (character != null && !enemyAttack.Contains(collider.gameObject))
 		{
             // Only the first enemy hit shakes the screen.
             if (enemyAttack.Count < 1)
@@ -30,7 +30,7 @@ public class Weapon_Collider : MonoBehaviour
                 BattleScene.Instance.ShakeScreen(0f, 0.02f, 0.15f, 2, false);
             }
 
-            this.hero.ColliderAttack(component, BattleUIController.Instance.daoButton.styles);
+            this.hero.ColliderAttack(character, BattleUIController.Instance.daoButton.styles);
             enemyAttack.Add(collider.gameObject);
 		}
 	}

@@ -61,16 +61,16 @@ public class Weapon_Dagger : Weapon_Hero
 			AudioManager.PlaySound(this.weaponData.HitSoundPath, 0.1f);
 			if (!string.IsNullOrEmpty(this.weaponData.HitEffectPrefab) && c.hitEffectPos != null)
 			{
-				Transform transform = c.hitEffectPos.FindChild(this.weaponData.HitEffectPrefab);
-				if (transform == null)
+				Transform hitEffect = c.hitEffectPos.FindChild(this.weaponData.HitEffectPrefab);
+				if (hitEffect == null)
 				{
-					transform = PoolManager.Instance.BorrowResource("Prefab/Weapons/HitEffect/" + this.weaponData.HitEffectPrefab).transform;
-					transform.name = this.weaponData.HitEffectPrefab;
-					transform.parent = c.hitEffectPos;
-					transform.localPosition = Vector3.zero;
+					hitEffect = PoolManager.Instance.BorrowResource("Prefab/Weapons/HitEffect/" + this.weaponData.HitEffectPrefab).transform;
+					hitEffect.name = this.weaponData.HitEffectPrefab;
+					hitEffect.parent = c.hitEffectPos;
+					hitEffect.localPosition = Vector3.zero;
 				}
-				transform.gameObject.SetActive(false);
-				transform.gameObject.SetActive(true);
+				hitEffect.gameObject.SetActive(false);
+				hitEffect.gameObject.SetActive(true);
 			}
 			c.Freeze(this.weaponData.FreezingTime);
 			c.Knockback(this.Knockback[which - 1]);
