@@ -276,9 +276,9 @@ public class BattleUIController : MonoBehaviour
             float firing = SimInput.GetAxis("Fire");
             // 武器攻击间隔
             WeaponData curWeaponData = _hero.GetWeaponData(_hero.weaponIndex);
-            // WeaponType 1 is guns: a negative Fire value shoots and a positive one switches to
-            // the blade. Other types are blades, where the signs swap.
-            if (curWeaponData.WeaponType == 1)
+            // For guns a negative Fire value shoots and a positive one switches to the blade.
+            // Other types are blades, where the signs swap.
+            if (curWeaponData.WeaponType == (int)WeaponType.Gun)
             {//普通模式，1、2、3
 
                 if (breakCooldown > 0)
@@ -458,7 +458,7 @@ public class BattleUIController : MonoBehaviour
                 }
                 else
                 {
-                    ItemData itemData = (ItemData)DataManager.ItemDatas.GetObject(2);
+                    ItemData itemData = DataManager.ItemDatas.GetObject(2);
                     Grenades.Show(
                         _hero.Flipped,
                         _hero.transform.position,
@@ -494,7 +494,7 @@ public class BattleUIController : MonoBehaviour
                 }
                 else
                 {
-                    ItemData itemData = (ItemData)DataManager.ItemDatas.GetObject(1);
+                    ItemData itemData = DataManager.ItemDatas.GetObject(1);
                     float v = itemData.Parameter;
                     _hero.HealByScale(v);
                 }
@@ -503,8 +503,8 @@ public class BattleUIController : MonoBehaviour
         }
 	    else if(BattleScene.Instance.hero is Mech)
 	    {
-            Mech _mansual = BattleScene.Instance.hero as Mech;
-            if (!_mansual.gameObject.activeSelf || _mansual.Dying || _mansual.Freezed)
+            Mech _mech = BattleScene.Instance.hero as Mech;
+            if (!_mech.gameObject.activeSelf || _mech.Dying || _mech.Freezed)
                 return;
 
             Vector3 axis = new Vector3(SimInput.GetAxis("Horizontal"), SimInput.GetAxis("Vertical"));//移动方向
@@ -515,12 +515,12 @@ public class BattleUIController : MonoBehaviour
             {
                 if (firing == 0)
                 {//不開槍攻擊時才改變方向
-                    _mansual.UpdateFlipping(axis);
-                    _mansual.OnReversed(false);
+                    _mech.UpdateFlipping(axis);
+                    _mech.OnReversed(false);
                 }
                 else
                 {//移動設定倒退
-                    _mansual.OnReversed(_mansual.Flipped.Equals(axis.x > 0));
+                    _mech.OnReversed(_mech.Flipped.Equals(axis.x > 0));
                 }
             }
 
@@ -528,10 +528,10 @@ public class BattleUIController : MonoBehaviour
             _fireGun1Cooldown -= Time.deltaTime;
             if (_fireGun1Cooldown <= 0)
             {
-                _mansual.shooting = false;
+                _mech.shooting = false;
                 if (firing != 0)
                 {
-                    _mansual.OnAttack();
+                    _mech.OnAttack();
                     _fireGun1Cooldown = fireGun1Cooldown;
                 }
             }
@@ -541,10 +541,10 @@ public class BattleUIController : MonoBehaviour
             // button.
             if (mainBatteryButton.IsCanRoll() && axis_roll != 0)
             {
-                _mansual.MainBatteryFire();
-                mainBatteryButton.StartRoll(_mansual.mainBatteryCooldown);
+                _mech.MainBatteryFire();
+                mainBatteryButton.StartRoll(_mech.mainBatteryCooldown);
             }
-            _mansual.shooting = firing != 0;
+            _mech.shooting = firing != 0;
         }
 
 

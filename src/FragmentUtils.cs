@@ -45,7 +45,7 @@ public class FragmentUtils
     public static int GetFragmentBaseID(int FragmentID)
     {
         // Integer division drops the slot. For example, 1203 gives base 12.
-        return (int)(FragmentID / 100);
+        return FragmentID / 100;
     }
 
     public static int GetWhichFragment(int FragmentID)

@@ -112,7 +112,7 @@ public class Zombie : Character
     {
         if (applyData)
         {
-            ZombieData data = DataManager.Zombies.GetObject(id) as ZombieData;
+            ZombieData data = DataManager.Zombies.GetObject(id);
 
             if (data == null)
             {
@@ -209,7 +209,7 @@ public class Zombie : Character
 
         foreach (int i in zombieSkillId)
         {
-            ZombieSkillData skillData = DataManager.ZombieSkills.GetObject(i) as ZombieSkillData;
+            ZombieSkillData skillData = DataManager.ZombieSkills.GetObject(i);
 
             ZombieSkill _zombSkill = AttachOneSkill(skillData);
             AttachComboSkill(_zombSkill);
@@ -221,7 +221,7 @@ public class Zombie : Character
     void AttachComboSkill(ZombieSkill _zombSkill)
     {
         _zombSkill._ComboZombieSkill = new List<ComboZombieSkill>();
-        ZombieSkillData skillData = DataManager.ZombieSkills.GetObject(_zombSkill.ZombieSkillID) as ZombieSkillData;
+        ZombieSkillData skillData = DataManager.ZombieSkills.GetObject(_zombSkill.ZombieSkillID);
         if (string.IsNullOrEmpty(skillData.ComboSkillId))
             return;
 
@@ -235,7 +235,7 @@ public class Zombie : Character
         }
         for (int i = 0; i < temp.Length; i++)
         {
-            ZombieSkillData _comboZombSkillData = DataManager.ZombieSkills.GetObject(temp[i]) as ZombieSkillData;
+            ZombieSkillData _comboZombSkillData = DataManager.ZombieSkills.GetObject(temp[i]);
 
             ZombieSkill _zombSkill_temp = AttachOneSkill(_comboZombSkillData);
 
