@@ -271,8 +271,6 @@ public class BattleStatsPanelWin : MonoBehaviour
         float Show_Time = 0f;
         float Show_BaseRewardGold = 0f;
         float Show_BaseRewardGem = 0f;
-        // This ratio is only a float if life or lifeMax is one; with two ints the division
-        // truncates toward zero.
         float HpRatio = BattleStatsPanelController.m_pIns.hero.life / BattleStatsPanelController.m_pIns.hero.lifeMax / showNum;
         float KillRatio = BattleScene.Instance.HitRate / (float)showNum;
         float TimeRatio = BattleScene.Instance.PlayTime / (float)showNum;

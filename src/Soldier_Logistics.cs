@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Supply soldier that wanders inside the hero's move area instead of attacking, and drops its
-/// damage loot each time a hit kills it while it is not already dying.
+/// damage loot each time a hit lands without killing it.
 /// </summary>
 public class Soldier_Logistics : Soldier
 {
@@ -111,10 +111,10 @@ public class Soldier_Logistics : Soldier
         }
         ///////////////吃僵榴榴特殊处理,火焰无效
         attackType = 0;
-        bool wasZombieKilled = base.TakeDamage(lifeMax * 0.2f, attackType);
-        if (wasZombieKilled)
+        bool wasHit = base.TakeDamage(lifeMax * 0.2f, attackType);
+        if (wasHit)
         {
-            // Loot drops only when the base call reports a kill and Dying is still false.
+            // Loot drops only when the hit landed and did not kill the soldier.
             if (!Dying)
             {
                 Vector3 p = this.transform.position;

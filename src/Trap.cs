@@ -65,8 +65,7 @@ public class Trap : SceneObject
         attackSoundFilePath = data.AttackSoundPath;
 
         // A MoveSpeed value of 1 means the trap spawns on the hero's position.
-        bool b = data.MoveSpeed == 1;
-        if (b)
+        if (data.MoveSpeed == 1)
         {
             float x = BattleScene.Instance.hero.transform.position.x;
             float y = BattleScene.Instance.hero.transform.position.y;
