@@ -1,4 +1,4 @@
-// Builds the main-menu objects the menu jobs run through (mission panel, shop pages, quest
+// Builds the main-menu objects the menu runs through (mission panel, shop pages, quest
 // panels, fragment dialog, weapon bar item and level label) and runs the menu commands of an
 // input script.
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// The start: plays a battle level (or the menu jobs) from an input script and prints the log.
+// The start: plays a battle level (or the menu) from an input script and prints the log.
 using System;
 using System.IO;
 

@@ -1,5 +1,5 @@
-// Battle actions (issue: knife and break attack, roll, grenades, medical kit, ammo, weapon
-// switching, pause), each run through the example's start on a short input script.
+// Battle actions (knife and break attack, roll, grenades, medical kit, ammo, weapon switching,
+// pause), each run through the example's start on a short input script.
 using System.Linq;
 using UnityEngine;
 using Xunit;

@@ -1,5 +1,5 @@
-// Zombies, loot, quests and completion, results and hero death (issue: the start plays a level
-// from its data), each run through the example's start on a short input script.
+// Zombies, loot, quests and completion, results and hero death, each run through the example's
+// start on a short input script.
 using System.Linq;
 using DataDict;
 using UnityEngine;

@@ -1,5 +1,5 @@
-// The battle level jobs (issue: the start plays a level from its data), each run through the
-// example's start on a short input script.
+// Battle levels played from their data, each run through the example's start on a short input
+// script.
 using System.Linq;
 using UnityEngine;
 using Xunit;

@@ -1,5 +1,5 @@
-// Mech, traps, supply soldier, zombie skills and bosses, hero skills, revive and back (issue:
-// mech, traps, supply soldier, ...), each run through the example's start on a short script.
+// Mech, traps, supply soldier, zombie skills and bosses, hero skills, revive and back, each run
+// through the example's start on a short script.
 using System.Linq;
 using UnityEngine;
 using Xunit;

@@ -1,5 +1,5 @@
-// The menu jobs (issue: data tables, save data and the menu jobs), each run through the example's
-// menu mode the way the start command runs it.
+// Data tables, save data and the menu (missions, fragments, fragment dialogs, weapon bar), each
+// run through the example's menu mode the way the start command runs it.
 using DataDict;
 using UnityEngine;
 using Xunit;
