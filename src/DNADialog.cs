@@ -60,11 +60,11 @@ public class DNADialog : MonoBehaviour
 					item.localPosition = new Vector3(-78, 45 - offsetPos * 70, 0);
 					offsetPos++;
 					item.GetComponent<UILabel>().text = GlobalText.DNABuildSlotText;
-					var sdj = item.GetComponentInChildren<UIButton>().onClick;
+					var onClick = item.GetComponentInChildren<UIButton>().onClick;
 					// Clearing before adding keeps listeners from earlier openings of this reused
 					// dialog from firing as well.
-					sdj.Clear();
-					Util.AddEventDelegate(sdj, () =>
+					onClick.Clear();
+					Util.AddEventDelegate(onClick, () =>
 					                      {
 						gameObject.SetActive(false);
 						ShopUIControler.m_pIns.gameObject.SetActive(false);
@@ -96,8 +96,8 @@ public class DNADialog : MonoBehaviour
 					offsetPos++;
 					// Only the first matching reward is shown, in the order
 					// DataManager.LevelRewads yields them.
-					LevelData _leve = DataManager.Levels.GetObject(list[0].LevelId);
-					item.GetComponent<UILabel>().text = string.Format(GlobalText.DNABuildMapText, _leve.ZoneId, _leve.StreetName);
+					LevelData level = DataManager.Levels.GetObject(list[0].LevelId);
+					item.GetComponent<UILabel>().text = string.Format(GlobalText.DNABuildMapText, level.ZoneId, level.StreetName);
 					// Unlocked means up to one level past CurrLevel, so the next unplayed level
 					// still gets a jump button.
 					if (list[0].LevelId > GameRunningData.Instance.CurrLevel + 1)
@@ -109,12 +109,12 @@ public class DNADialog : MonoBehaviour
 					{
 						item.FindChild("NOTOPEN").gameObject.SetActive(false);
 						item.FindChild("To").gameObject.SetActive(true);
-						var sdj = item.GetComponentInChildren<UIButton>().onClick;
-						sdj.Clear();
-						Util.AddEventDelegate(sdj, () =>
+						var onClick = item.GetComponentInChildren<UIButton>().onClick;
+						onClick.Clear();
+						Util.AddEventDelegate(onClick, () =>
 						                      {
 						gameObject.SetActive(false);
-						GameUIControler.m_pIns.m_QuestUIControler.InitData(_leve);
+						GameUIControler.m_pIns.m_QuestUIControler.InitData(level);
 					});
 					}
 				}
@@ -141,9 +141,9 @@ public class DNADialog : MonoBehaviour
 					offsetPos++;
 
 					// The end slot entry's own Id is used as a level id here.
-					LevelData _leve = DataManager.Levels.GetObject(rewardData.Id);
-					item.GetComponent<UILabel>().text = string.Format(GlobalText.DNABuildEndSlotText, _leve.ZoneId, _leve.StreetName);
-					if (_leve.Id > GameRunningData.Instance.CurrLevel + 1)
+					LevelData level = DataManager.Levels.GetObject(rewardData.Id);
+					item.GetComponent<UILabel>().text = string.Format(GlobalText.DNABuildEndSlotText, level.ZoneId, level.StreetName);
+					if (level.Id > GameRunningData.Instance.CurrLevel + 1)
 					{
 						item.FindChild("NOTOPEN").gameObject.SetActive(true);
 						item.FindChild("To").gameObject.SetActive(false);
@@ -152,12 +152,12 @@ public class DNADialog : MonoBehaviour
 					{
 						item.FindChild("NOTOPEN").gameObject.SetActive(false);
 						item.FindChild("To").gameObject.SetActive(true);
-						var sdj = item.GetComponentInChildren<UIButton>().onClick;
-						sdj.Clear();
-						Util.AddEventDelegate(sdj, () =>
+						var onClick = item.GetComponentInChildren<UIButton>().onClick;
+						onClick.Clear();
+						Util.AddEventDelegate(onClick, () =>
 						                      {
 						gameObject.SetActive(false);
-						GameUIControler.m_pIns.m_QuestUIControler.InitData(_leve);
+						GameUIControler.m_pIns.m_QuestUIControler.InitData(level);
 					});
 					}
 
@@ -184,10 +184,10 @@ public class DNADialog : MonoBehaviour
 					item.localPosition = new Vector3(-78, 45 - offsetPos * 70, 0);
 					offsetPos++;
 					bool tjlOpen = true;
-					LevelData _leve = DataManager.Levels.GetObject(list[0].LevelId);
+					LevelData level = DataManager.Levels.GetObject(list[0].LevelId);
 					// A TJL level counts as open only when TJLScore already has an entry for it,
 					// not by comparing with CurrLevel.
-					if (GameRunningData.Instance.TJLScore.Contains(_leve.Id))
+					if (GameRunningData.Instance.TJLScore.Contains(level.Id))
 					{
 						tjlOpen = true;
 					}
@@ -195,7 +195,7 @@ public class DNADialog : MonoBehaviour
 					{
 						tjlOpen = false;
 					}
-					item.GetComponent<UILabel>().text = string.Format(GlobalText.DNABuildTJLText, _leve.ZoneId, _leve.StreetName, Util.GetTJLDegree(_leve.Id));
+					item.GetComponent<UILabel>().text = string.Format(GlobalText.DNABuildTJLText, level.ZoneId, level.StreetName, Util.GetTJLDegree(level.Id));
 					if (!tjlOpen)
 					{
 						item.FindChild("NOTOPEN").gameObject.SetActive(true);
@@ -205,12 +205,12 @@ public class DNADialog : MonoBehaviour
 					{
 						item.FindChild("NOTOPEN").gameObject.SetActive(false);
 						item.FindChild("To").gameObject.SetActive(true);
-						var sdj = item.GetComponentInChildren<UIButton>().onClick;
-						sdj.Clear();
-						Util.AddEventDelegate(sdj, () =>
+						var onClick = item.GetComponentInChildren<UIButton>().onClick;
+						onClick.Clear();
+						Util.AddEventDelegate(onClick, () =>
 						                      {
 						gameObject.SetActive(false);
-						GameUIControler.m_pIns.m_QuestTJLUIControler.InitData(_leve);
+						GameUIControler.m_pIns.m_QuestTJLUIControler.InitData(level);
 					});
 					}
 				}
@@ -252,9 +252,9 @@ public class DNADialog : MonoBehaviour
 			else if (item.name.Equals("Build"))
 			{
 				item.GetComponentInChildren<UILabel>().text = GlobalText.LijiHuode;
-				var bdj = item.GetComponentInChildren<UIButton>().onClick;
-				bdj.Clear();
-				Util.AddEventDelegate(bdj, () =>
+				var onClick = item.GetComponentInChildren<UIButton>().onClick;
+				onClick.Clear();
+				Util.AddEventDelegate(onClick, () =>
 				{
 					// Funds are only deducted when CanBuy allows; otherwise the buy gems prompt
 					// opens with the missing price and the dialog stays open.
@@ -289,9 +289,9 @@ public class DNADialog : MonoBehaviour
 			}
 			else if (item.name.Equals("CloseButton"))
 			{
-				var cdj = item.GetComponentInChildren<UIButton>().onClick;
-				cdj.Clear();
-				Util.AddEventDelegate(cdj, () =>
+				var onClick = item.GetComponentInChildren<UIButton>().onClick;
+				onClick.Clear();
+				Util.AddEventDelegate(onClick, () =>
 				                      {
 					gameObject.SetActive(false);
 				});
@@ -344,9 +344,9 @@ public class DNADialog : MonoBehaviour
 					item.localPosition = new Vector3(-78, 45 - offsetPos * 70, 0);
 					offsetPos++;
 					item.GetComponent<UILabel>().text = GlobalText.DNABuildSlotText;
-					var sdj = item.GetComponentInChildren<UIButton>().onClick;
-					sdj.Clear();
-					Util.AddEventDelegate(sdj, () =>
+					var onClick = item.GetComponentInChildren<UIButton>().onClick;
+					onClick.Clear();
+					Util.AddEventDelegate(onClick, () =>
 					                      {
 						ShopUIControler.m_pIns.gameObject.SetActive(false);
 						ShopUIControler.m_pIns.m_Main.SetActive(true);
@@ -376,9 +376,9 @@ public class DNADialog : MonoBehaviour
 					item.localPosition = new Vector3(-78, 45 - offsetPos * 70, 0);
 					offsetPos++;
 
-					LevelData _leve = DataManager.Levels.GetObject(rewardData.Id);
-					item.GetComponent<UILabel>().text = string.Format(GlobalText.DNABuildEndSlotText, _leve.ZoneId, _leve.StreetName);
-					if (_leve.Id > GameRunningData.Instance.CurrLevel + 1)
+					LevelData level = DataManager.Levels.GetObject(rewardData.Id);
+					item.GetComponent<UILabel>().text = string.Format(GlobalText.DNABuildEndSlotText, level.ZoneId, level.StreetName);
+					if (level.Id > GameRunningData.Instance.CurrLevel + 1)
 					{
 						item.FindChild("NOTOPEN").gameObject.SetActive(true);
 						item.FindChild("To").gameObject.SetActive(false);
@@ -387,12 +387,12 @@ public class DNADialog : MonoBehaviour
 					{
 						item.FindChild("NOTOPEN").gameObject.SetActive(false);
 						item.FindChild("To").gameObject.SetActive(true);
-						var sdj = item.GetComponentInChildren<UIButton>().onClick;
-						sdj.Clear();
-						Util.AddEventDelegate(sdj, () =>
+						var onClick = item.GetComponentInChildren<UIButton>().onClick;
+						onClick.Clear();
+						Util.AddEventDelegate(onClick, () =>
 						                      {
 						gameObject.SetActive(false);
-						GameUIControler.m_pIns.m_QuestUIControler.InitData(_leve);
+						GameUIControler.m_pIns.m_QuestUIControler.InitData(level);
 					});
 					}
 
@@ -418,8 +418,8 @@ public class DNADialog : MonoBehaviour
 					item.gameObject.SetActive(true);
 					item.localPosition = new Vector3(-78, 45 - offsetPos * 70, 0);
 					offsetPos++;
-					LevelData _leve = DataManager.Levels.GetObject(list[0].LevelId);
-					item.GetComponent<UILabel>().text = string.Format(GlobalText.DNABuildMapText, _leve.ZoneId, _leve.StreetName);
+					LevelData level = DataManager.Levels.GetObject(list[0].LevelId);
+					item.GetComponent<UILabel>().text = string.Format(GlobalText.DNABuildMapText, level.ZoneId, level.StreetName);
 					if (list[0].LevelId > GameRunningData.Instance.CurrLevel + 1)
 					{
 						item.FindChild("NOTOPEN").gameObject.SetActive(true);
@@ -429,12 +429,12 @@ public class DNADialog : MonoBehaviour
 					{
 						item.FindChild("NOTOPEN").gameObject.SetActive(false);
 						item.FindChild("To").gameObject.SetActive(true);
-						var sdj = item.GetComponentInChildren<UIButton>().onClick;
-						sdj.Clear();
-						Util.AddEventDelegate(sdj, () =>
+						var onClick = item.GetComponentInChildren<UIButton>().onClick;
+						onClick.Clear();
+						Util.AddEventDelegate(onClick, () =>
 						                      {
 						gameObject.SetActive(false);
-						GameUIControler.m_pIns.m_QuestUIControler.InitData(_leve);
+						GameUIControler.m_pIns.m_QuestUIControler.InitData(level);
 					});
 					}
 				}
@@ -459,8 +459,8 @@ public class DNADialog : MonoBehaviour
 					item.localPosition = new Vector3(-78, 45 - offsetPos * 70, 0);
 					offsetPos++;
 					bool tjlOpen = true;
-					LevelData _leve = DataManager.Levels.GetObject(list[0].LevelId);
-					if (GameRunningData.Instance.TJLScore.Contains(_leve.Id))
+					LevelData level = DataManager.Levels.GetObject(list[0].LevelId);
+					if (GameRunningData.Instance.TJLScore.Contains(level.Id))
 					{
 
 						tjlOpen = true;
@@ -469,7 +469,7 @@ public class DNADialog : MonoBehaviour
 					{
 						tjlOpen = false;
 					}
-					item.GetComponent<UILabel>().text = string.Format(GlobalText.DNABuildTJLText, _leve.ZoneId, _leve.StreetName, Util.GetTJLDegree(_leve.Id));
+					item.GetComponent<UILabel>().text = string.Format(GlobalText.DNABuildTJLText, level.ZoneId, level.StreetName, Util.GetTJLDegree(level.Id));
 					if (!tjlOpen)
 					{
 						item.FindChild("NOTOPEN").gameObject.SetActive(true);
@@ -479,12 +479,12 @@ public class DNADialog : MonoBehaviour
 					{
 						item.FindChild("NOTOPEN").gameObject.SetActive(false);
 						item.FindChild("To").gameObject.SetActive(true);
-						var sdj = item.GetComponentInChildren<UIButton>().onClick;
-						sdj.Clear();
-						Util.AddEventDelegate(sdj, () =>
+						var onClick = item.GetComponentInChildren<UIButton>().onClick;
+						onClick.Clear();
+						Util.AddEventDelegate(onClick, () =>
 						                      {
 						gameObject.SetActive(false);
-						GameUIControler.m_pIns.m_QuestTJLUIControler.InitData(_leve);
+						GameUIControler.m_pIns.m_QuestTJLUIControler.InitData(level);
 					});
 					}
 				}
@@ -536,9 +536,9 @@ public class DNADialog : MonoBehaviour
 				item.GetComponentInChildren<UILabel>().text = GlobalText.LijiGouJian;
 				// Here the button is read from the Build object itself, while the weapon version
 				// searches its children.
-				var bdj = item.GetComponent<UIButton>().onClick;
-				bdj.Clear();
-				Util.AddEventDelegate(bdj, () =>
+				var onClick = item.GetComponent<UIButton>().onClick;
+				onClick.Clear();
+				Util.AddEventDelegate(onClick, () =>
 				{
 					// BuildByFragment is tried first; the paid path only runs when it returns
 					// false, and it charges just the missing share worked out above.
@@ -586,9 +586,9 @@ public class DNADialog : MonoBehaviour
 			}
 			else if (item.name.Equals("CloseButton"))
 			{
-				var cdj = item.GetComponentInChildren<UIButton>().onClick;
-				cdj.Clear();
-				Util.AddEventDelegate(cdj, () =>
+				var onClick = item.GetComponentInChildren<UIButton>().onClick;
+				onClick.Clear();
+				Util.AddEventDelegate(onClick, () =>
 				                      {
 					gameObject.SetActive(false);
 				});
@@ -637,9 +637,9 @@ public class DNADialog : MonoBehaviour
 					item.localPosition = new Vector3(-78, 45 - offsetPos * 70, 0);
 					offsetPos++;
 					item.GetComponent<UILabel>().text = GlobalText.DNABuildSlotText;
-					var sdj = item.GetComponentInChildren<UIButton>().onClick;
-					sdj.Clear();
-					Util.AddEventDelegate(sdj, () =>
+					var onClick = item.GetComponentInChildren<UIButton>().onClick;
+					onClick.Clear();
+					Util.AddEventDelegate(onClick, () =>
 					                      {
 						ShopUIControler.m_pIns.gameObject.SetActive(false);
 						ShopUIControler.m_pIns.m_Main.SetActive(true);
@@ -669,9 +669,9 @@ public class DNADialog : MonoBehaviour
 					item.localPosition = new Vector3(-78, 45 - offsetPos * 70, 0);
 					offsetPos++;
 
-					LevelData _leve = DataManager.Levels.GetObject(rewardData.Id);
-					item.GetComponent<UILabel>().text = string.Format(GlobalText.DNABuildEndSlotText, _leve.ZoneId, _leve.StreetName);
-					if (_leve.Id > GameRunningData.Instance.CurrLevel + 1)
+					LevelData level = DataManager.Levels.GetObject(rewardData.Id);
+					item.GetComponent<UILabel>().text = string.Format(GlobalText.DNABuildEndSlotText, level.ZoneId, level.StreetName);
+					if (level.Id > GameRunningData.Instance.CurrLevel + 1)
 					{
 						item.FindChild("NOTOPEN").gameObject.SetActive(true);
 						item.FindChild("To").gameObject.SetActive(false);
@@ -680,12 +680,12 @@ public class DNADialog : MonoBehaviour
 					{
 						item.FindChild("NOTOPEN").gameObject.SetActive(false);
 						item.FindChild("To").gameObject.SetActive(true);
-						var sdj = item.GetComponentInChildren<UIButton>().onClick;
-						sdj.Clear();
-						Util.AddEventDelegate(sdj, () =>
+						var onClick = item.GetComponentInChildren<UIButton>().onClick;
+						onClick.Clear();
+						Util.AddEventDelegate(onClick, () =>
 						                      {
 						gameObject.SetActive(false);
-						GameUIControler.m_pIns.m_QuestUIControler.InitData(_leve);
+						GameUIControler.m_pIns.m_QuestUIControler.InitData(level);
 					});
 					}
 				}
@@ -710,8 +710,8 @@ public class DNADialog : MonoBehaviour
 					item.gameObject.SetActive(true);
 					item.localPosition = new Vector3(-78, 45 - offsetPos * 70, 0);
 					offsetPos++;
-					LevelData _leve = DataManager.Levels.GetObject(list[0].LevelId);
-					item.GetComponent<UILabel>().text = string.Format(GlobalText.DNABuildMapText, _leve.ZoneId, _leve.StreetName);
+					LevelData level = DataManager.Levels.GetObject(list[0].LevelId);
+					item.GetComponent<UILabel>().text = string.Format(GlobalText.DNABuildMapText, level.ZoneId, level.StreetName);
 					if (list[0].LevelId > GameRunningData.Instance.CurrLevel + 1)
 					{
 						item.FindChild("NOTOPEN").gameObject.SetActive(true);
@@ -721,12 +721,12 @@ public class DNADialog : MonoBehaviour
 					{
 						item.FindChild("NOTOPEN").gameObject.SetActive(false);
 						item.FindChild("To").gameObject.SetActive(true);
-						var sdj = item.GetComponentInChildren<UIButton>().onClick;
-						sdj.Clear();
-						Util.AddEventDelegate(sdj, () =>
+						var onClick = item.GetComponentInChildren<UIButton>().onClick;
+						onClick.Clear();
+						Util.AddEventDelegate(onClick, () =>
 						                      {
 						gameObject.SetActive(false);
-						GameUIControler.m_pIns.m_QuestUIControler.InitData(_leve);
+						GameUIControler.m_pIns.m_QuestUIControler.InitData(level);
 					});
 					}
 				}
@@ -751,8 +751,8 @@ public class DNADialog : MonoBehaviour
 					item.localPosition = new Vector3(-78, 45 - offsetPos * 70, 0);
 					offsetPos++;
 					bool tjlOpen = true;
-					LevelData _leve = DataManager.Levels.GetObject(list[0].LevelId);
-					if (GameRunningData.Instance.TJLScore.Contains(_leve.Id))
+					LevelData level = DataManager.Levels.GetObject(list[0].LevelId);
+					if (GameRunningData.Instance.TJLScore.Contains(level.Id))
 					{
 						tjlOpen = true;
 					}
@@ -760,7 +760,7 @@ public class DNADialog : MonoBehaviour
 					{
 						tjlOpen = false;
 					}
-					item.GetComponent<UILabel>().text = string.Format(GlobalText.DNABuildTJLText, _leve.ZoneId, _leve.StreetName, Util.GetTJLDegree(_leve.Id));
+					item.GetComponent<UILabel>().text = string.Format(GlobalText.DNABuildTJLText, level.ZoneId, level.StreetName, Util.GetTJLDegree(level.Id));
 					if (!tjlOpen)
 					{
 						item.FindChild("NOTOPEN").gameObject.SetActive(true);
@@ -770,12 +770,12 @@ public class DNADialog : MonoBehaviour
 					{
 						item.FindChild("NOTOPEN").gameObject.SetActive(false);
 						item.FindChild("To").gameObject.SetActive(true);
-						var sdj = item.GetComponentInChildren<UIButton>().onClick;
-						sdj.Clear();
-						Util.AddEventDelegate(sdj, () =>
+						var onClick = item.GetComponentInChildren<UIButton>().onClick;
+						onClick.Clear();
+						Util.AddEventDelegate(onClick, () =>
 						                      {
 						gameObject.SetActive(false);
-						GameUIControler.m_pIns.m_QuestTJLUIControler.InitData(_leve);
+						GameUIControler.m_pIns.m_QuestTJLUIControler.InitData(level);
 					});
 					}
 				}
@@ -821,9 +821,9 @@ public class DNADialog : MonoBehaviour
 			else if (item.name.Equals("Build"))
 			{
 				item.GetComponentInChildren<UILabel>().text = GlobalText.LijiGouJian;
-				var bdj = item.GetComponent<UIButton>().onClick;
-				bdj.Clear();
-				Util.AddEventDelegate(bdj, () =>
+				var onClick = item.GetComponent<UIButton>().onClick;
+				onClick.Clear();
+				Util.AddEventDelegate(onClick, () =>
 				                      {
 					// Same order as for heroes: build from fragments first, and charge only when
 					// that does not succeed.
@@ -866,9 +866,9 @@ public class DNADialog : MonoBehaviour
 			}
 			else if (item.name.Equals("CloseButton"))
 			{
-				var cdj = item.GetComponentInChildren<UIButton>().onClick;
-				cdj.Clear();
-				Util.AddEventDelegate(cdj, () =>
+				var onClick = item.GetComponentInChildren<UIButton>().onClick;
+				onClick.Clear();
+				Util.AddEventDelegate(onClick, () =>
 				                      {
 					gameObject.SetActive(false);
 				});
