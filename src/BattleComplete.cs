@@ -14,10 +14,10 @@ public class BattleComplete : MonoBehaviour {
         // Below half volume, every child AudioSource is switched off rather than turned down.
         if (GameRunningData.Instance.soundVolume < 0.5f)
         {
-            AudioSource[] sourceMp3 = this.GetComponentsInChildren<AudioSource>();
-            foreach (AudioSource auto in sourceMp3)
+            AudioSource[] sources = this.GetComponentsInChildren<AudioSource>();
+            foreach (AudioSource source in sources)
             {
-                auto.enabled = false;
+                source.enabled = false;
             }
         }
     }
