@@ -40,11 +40,11 @@ public class BattleStatsPanelLose : MonoBehaviour
         else
         {
             List<GiftData> datas = new List<GiftData>();
-            foreach (GiftData data2 in DataManager.GiftDatas.Objects)
+            foreach (GiftData gift in DataManager.GiftDatas.Objects)
             {
-                if (data2.Type == 4 && !Util.IsHaveWeapon(data2.Gift1ExtraData))
+                if (gift.Type == (int)Gift_Type.武器 && !Util.IsHaveWeapon(gift.Gift1ExtraData))
                 {
-                    datas.Add(data2);
+                    datas.Add(gift);
                 }
             }
             if (datas.Count > 0)
